@@ -50,11 +50,10 @@ public partial class AbstractPropertyContainer : IPropertyContainer, INotifyProp
 			}
 			if (logicalUnits != null)
 			{
-				// Every entry here is cast to IDisposable; a null or non-disposable entry throws
-				// and stops the rest of the cleanup.
+				// A null entry throws and stops the rest of the cleanup.
 				for (int i = 0; i < logicalUnits.Count; i++)
 				{
-					(logicalUnits[i]).Dispose();
+					logicalUnits[i].Dispose();
 					logicalUnits[i] = null;
 				}
 				logicalUnits.Clear();
@@ -64,7 +63,7 @@ public partial class AbstractPropertyContainer : IPropertyContainer, INotifyProp
 			{
 				for (int j = 0; j < logicalExprs.Count; j++)
 				{
-					(logicalExprs[j]).Dispose();
+					logicalExprs[j].Dispose();
 					logicalExprs[j] = null;
 				}
 				logicalExprs.Clear();

@@ -60,7 +60,7 @@ namespace DataTreeViewer
             // BeginInvoke queues the update without blocking the worker; events not implementing
             // IEvent are dropped.
             if (eee != null)
-                this.Dispatcher.BeginInvoke((() => this.ApplyEventToRows(eee)));
+                this.Dispatcher.BeginInvoke(() => this.ApplyEventToRows(eee));
         }
 
         private void ApplyEventToRows(Kernel.Tag.IEvent ev)

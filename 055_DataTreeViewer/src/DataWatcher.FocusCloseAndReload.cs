@@ -20,7 +20,7 @@ namespace DataTreeViewer
     {
         private void HandleTreeFocusChanged(object o, System.Windows.Input.KeyboardFocusChangedEventArgs e)
         {
-            selNode = (WPFHelper.GetVisualParent<TreeListItem>(o as Visual));
+            selNode = WPFHelper.GetVisualParent<TreeListItem>(o as Visual);
 
             if ((selNode != null))
             {
@@ -83,7 +83,7 @@ namespace DataTreeViewer
 
         private void ClearSelectedTagEvents(object o, RoutedEventArgs e)
         {
-            selNode = (WPFHelper.GetVisualParent<TreeListItem>(o as Visual));
+            selNode = WPFHelper.GetVisualParent<TreeListItem>(o as Visual);
 
             if ((selNode == null))
             {

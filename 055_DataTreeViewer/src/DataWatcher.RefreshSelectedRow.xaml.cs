@@ -200,7 +200,7 @@ namespace DataTreeViewer
 
                                     selNode.Node.Children.Clear();
 
-                                    (WPFHelper.FindVisualChild<RowExpander>(selNode)).Visibility = System.Windows.Visibility.Hidden;
+                                    WPFHelper.FindVisualChild<RowExpander>(selNode).Visibility = System.Windows.Visibility.Hidden;
 
                                     // Index 0 is the name box and is kept; every other box is
                                     // cleared, both its value and its displayed text.
@@ -209,7 +209,7 @@ namespace DataTreeViewer
                                         if (i > 0)
                                         {
                                             tags[i].Valor = "";
-                                            (tags[i]).TextBox.Text = "";
+                                            tags[i].TextBox.Text = "";
                                         }
                                     }
                                 }
@@ -253,14 +253,14 @@ namespace DataTreeViewer
 
                                 selNode.Node.Children.Clear();
 
-                                (WPFHelper.FindVisualChild<RowExpander>(selNode)).Visibility = System.Windows.Visibility.Hidden;
+                                WPFHelper.FindVisualChild<RowExpander>(selNode).Visibility = System.Windows.Visibility.Hidden;
 
                                 for (int i = 0; i < tags.Count; i++)
                                 {
                                     if (i > 0)
                                     {
                                         tags[i].Valor = "";
-                                        (tags[i]).TextBox.Text = "";
+                                        tags[i].TextBox.Text = "";
                                     }
                                 }
                             }
@@ -296,14 +296,14 @@ namespace DataTreeViewer
 
                             selNode.Node.Children.Clear();
 
-                            (WPFHelper.FindVisualChild<RowExpander>(selNode)).Visibility = System.Windows.Visibility.Hidden;
+                            WPFHelper.FindVisualChild<RowExpander>(selNode).Visibility = System.Windows.Visibility.Hidden;
 
                             for (int i = 0; i < tags.Count; i++)
                             {
                                 if (i > 0)
                                 {
                                     tags[i].Valor = "";
-                                    (tags[i]).TextBox.Text = "";
+                                    tags[i].TextBox.Text = "";
                                 }
                             }
                         }

@@ -49,8 +49,7 @@ namespace DriverEngine
             IList<ITag> remoteTags = TagManager.RetrieveAllTags(onlyRemotes: true);
             IList<DynamicVector> dynamicTags = TagManager.RetrieveAllDynamicsTags();
             IList<TagManager> tagManagers = TagManager.RetrieveAllTagManagersBeforeSerializing();
-            // Only tags whose server is Driver are collected; the casts to ITypeString assume every
-            // such tag, vector and manager implements it.
+            // Only tags whose server is Driver are collected.
             lock (typeStrings)
             {
                 foreach (ITag item in remoteTags)

@@ -161,7 +161,7 @@ public partial class TagsService : Tags.TagsBase
                 var tags = TagManager.RetrieveTagsByManager(manager.Name);
                 for (var i = 0; i < tags.Count; i++)
                 {
-                    tagsType.Add(tags[i].Name.ValueString, (tags[i]).StringType);
+                    tagsType.Add(tags[i].Name.ValueString, tags[i].StringType);
                 }
             }
             else

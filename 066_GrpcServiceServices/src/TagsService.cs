@@ -80,7 +80,7 @@ namespace GrpcService.Services
         private static Dictionary<long, MemoryStream> propertiesStreams = new Dictionary<long, MemoryStream>();
         private static long lastPropertiesStreamId;
         private static Thread clearDynamicVectorThread;
-                // The tag version the last SetTags saw; a newer one makes the clients reload.
+        // The tag version the last SetTags saw; a newer one makes the clients reload.
         private static int _savedVersion;
         // Stream and read buffer of the Init/Read/FinalizeGetChartValuesNameVector rpcs, as the
         // chart helpers (065's TagsService.ChartHelpers.cs) name them.

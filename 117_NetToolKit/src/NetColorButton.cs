@@ -117,7 +117,7 @@ public class NetColorButton
 
             // 255 / 17 is integer 15, so the greys step 240, 225, ... down to 15 with no negative
             // value.
-            colorvalue -= (255 / 17);
+            colorvalue -= 255 / 17;
         }
         colorDialog.CustomColors = customcolors;
     }

@@ -343,8 +343,8 @@ namespace NetToolKit {
             if (rcBase.IsEmpty == true)
                 return(rcBase);
 			// find heights and widths
-			int nBlankWidth = (rcBase.Width/numberOfVertical);
-			int nBlankHeight = (rcBase.Height/numberOfHoriz);
+			int nBlankWidth = rcBase.Width/numberOfVertical;
+			int nBlankHeight = rcBase.Height/numberOfHoriz;
 
 			Rectangle rcRet = new Rectangle(new Point(0,0), new Size(nBlankWidth, nBlankHeight));
             // we find the spot by seeing how many blocks away from the left/top the spot will be

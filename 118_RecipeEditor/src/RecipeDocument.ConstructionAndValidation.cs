@@ -22,10 +22,6 @@ namespace RecipeEditor
 {
     public partial class RecipeDocument : AbstractDocument, Kernel.Tag.IReferencedObject
     {
-        // Other names the partial files use for fields declared in RecipeDocument.cs.
-        private static char[] separators => _TrimChars;
-        private static char[] separatorsN => _SplitChars;
-
         private bool _IsDisposed;
 
         static RecipeDocument()

@@ -104,9 +104,9 @@ namespace RecipeEditor
 
                 // letters, digits, operators and the decimal mark belong to a token
                 bool partOfToken = char.IsLetterOrDigit(c)
-                    || separators.Contains(c)
-                    || (separatorsN.Contains('.') && c == ',')
-                    || (separatorsN.Contains(',') && c == '.');
+                    || _TrimChars.Contains(c)
+                    || (_SplitChars.Contains('.') && c == ',')
+                    || (_SplitChars.Contains(',') && c == '.');
 
                 if (partOfToken)
                 {
@@ -115,13 +115,13 @@ namespace RecipeEditor
                     countChar = true;
                 }
 
-                if (!separatorsN.Contains(c))
+                if (!_SplitChars.Contains(c))
                     continue;
 
                 // a separator closes the token; skip the following separators
                 countChar = false;
                 // A run of separators such as several spaces closes only one token.
-                while (i < sLine.Length && separatorsN.Contains(sLine[i]))
+                while (i < sLine.Length && _SplitChars.Contains(sLine[i]))
                     i++;
 
                 // Undoes the last step of the inner loop, because the for loop's own increment

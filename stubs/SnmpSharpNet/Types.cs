@@ -463,7 +463,7 @@ namespace SnmpSharpNet
             if (content.Length > 0)
             {
                 parts.Add((uint)Math.Min(content[0] / 40, 2));
-                parts.Add((content[0] - 40 * parts[0]));
+                parts.Add(content[0] - 40 * parts[0]);
             }
             uint value = 0;
             for (int i = 1; i < content.Length; i++)

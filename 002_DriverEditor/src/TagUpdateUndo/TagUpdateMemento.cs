@@ -24,7 +24,7 @@ namespace TagUpdateUndo
         /// A clone is stored so later edits to the live row do not change the saved values.
         /// </summary>
         public TagUpdateMemento(int idx, int col, int _row, IDriverItem _cell)=>
-            (index, column, row, cell) = (idx, col, _row, (IDriverItem)(_cell).Clone());
+            (index, column, row, cell) = (idx, col, _row, (IDriverItem)_cell.Clone());
 
         public override IMemento<ArrayList> Restore(ArrayList ctx)
         {

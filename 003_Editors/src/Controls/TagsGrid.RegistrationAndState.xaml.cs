@@ -48,7 +48,7 @@ namespace Editors.Controls
 
                 for (int i = 0; i < invocationList.Length; i++)
                 {
-                    var existingHandler = (invocationList[i]);
+                    var existingHandler = invocationList[i];
 
                     // Only handlers for the same method are candidates for removal; other
                     // subscribers stay registered.
@@ -92,7 +92,7 @@ namespace Editors.Controls
 
                 for (int i = 0; i < invocationList.Length; i++)
                 {
-                    var existingHandler = (invocationList[i]);
+                    var existingHandler = invocationList[i];
 
                     if (existingHandler.Method != handler.Method)
                         continue;

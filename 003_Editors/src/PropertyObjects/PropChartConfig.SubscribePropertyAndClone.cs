@@ -148,7 +148,7 @@ namespace Editors.PropertyObjects
                     var tagEnumerator = new GeneralTagEnumerator(subString, null);
                     // The owning TagManager is taken from the tag found for the current vector
                     // element, so the lookup below runs against the manager that owns this tag.
-                    TagManager tagManager = (tagEnumerator.FindTag(vectorEnumerator.Current)).GetParent();
+                    TagManager tagManager = tagEnumerator.FindTag(vectorEnumerator.Current).GetParent();
 
                     if (vectorEnumerator.Current.IsValid)
                     {

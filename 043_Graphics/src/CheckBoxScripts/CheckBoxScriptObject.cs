@@ -25,7 +25,7 @@ get
 {
 String result = "";
 CheckBoxScriptObject self = this;
-(((GCheckBox)gObject).Component).Dispatcher.Invoke(new Action(() =>
+((GCheckBox)gObject).Component.Dispatcher.Invoke(new Action(() =>
 {
 try
 {
@@ -42,7 +42,7 @@ return result;
 {
 CheckBoxScriptObject self = this;
 string text = value;
-(((GCheckBox)gObject).Component).Dispatcher.Invoke(new Action(() => 
+((GCheckBox)gObject).Component.Dispatcher.Invoke(new Action(() => 
 {
 try
 {
@@ -80,7 +80,7 @@ get
 {
 bool result = false;
 CheckBoxScriptObject self = this;
-(((GCheckBox)gObject).Component).Dispatcher.Invoke(new Action(() =>
+((GCheckBox)gObject).Component.Dispatcher.Invoke(new Action(() =>
 {
 try
 {
@@ -104,7 +104,7 @@ return result;
 {
 CheckBoxScriptObject self = this;
 bool isChecked = value;
-(((GCheckBox)gObject).Component).Dispatcher.Invoke(new Action(() =>
+((GCheckBox)gObject).Component.Dispatcher.Invoke(new Action(() =>
 {
 try
 {
@@ -146,7 +146,7 @@ catch(Exception e)
 				{
 get
 {
-return (((GCheckBox)gObject).Component).Dispatcher.Invoke(() =>
+return ((GCheckBox)gObject).Component.Dispatcher.Invoke(() =>
 {
 int result = 0;
 
@@ -186,7 +186,7 @@ return result;
 {
 CheckBoxScriptObject self = this;
 int state = value;
-(((GCheckBox)gObject).Component).Dispatcher.Invoke(new Action(() =>
+((GCheckBox)gObject).Component.Dispatcher.Invoke(new Action(() =>
 {
 if (((GCheckBox)self.gObject).Component is System.Windows.Controls.Grid && ((System.Windows.Controls.Grid)((GCheckBox)self.gObject).Component).Children.Count > 0)
 {
@@ -216,7 +216,7 @@ else
 				{
 get
 {
-return (((GCheckBox)gObject).Component).Dispatcher.Invoke(() =>
+return ((GCheckBox)gObject).Component.Dispatcher.Invoke(() =>
 {
 string result = "";
 
@@ -241,7 +241,7 @@ return result;
 {
 CheckBoxScriptObject self = this;
 string colorText = value;
-(((GCheckBox)gObject).Component).Dispatcher.Invoke(new Action(() =>
+((GCheckBox)gObject).Component.Dispatcher.Invoke(new Action(() =>
 {
 try
 {

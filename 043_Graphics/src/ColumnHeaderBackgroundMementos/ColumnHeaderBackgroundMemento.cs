@@ -36,7 +36,7 @@ namespace ColumnHeaderBackgroundMementos
             // indexed object itself must be the grid.
             if (graph is Graphics.Objects.GGrouping && !string.IsNullOrEmpty((string)mName))
             {
-                graph = (((Graphics.Objects.GGrouping)graph).FindChildByName((string)mName));
+                graph = ((Graphics.Objects.GGrouping)graph).FindChildByName((string)mName);
             }
 
             Graphics.Objects.Properties.GPropBrush currValue = ((Graphics.Objects.GMatrixGrid)graph).ColumnHeaderBgd;

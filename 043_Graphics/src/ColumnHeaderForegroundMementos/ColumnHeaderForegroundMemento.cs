@@ -35,7 +35,7 @@ namespace ColumnHeaderForegroundMementos
             // indexed object is cast to the grid directly.
             if (graph is Graphics.Objects.GGrouping && !string.IsNullOrEmpty((string)mName))
             {
-                graph = (((Graphics.Objects.GGrouping)graph).FindChildByName((string)mName));
+                graph = ((Graphics.Objects.GGrouping)graph).FindChildByName((string)mName);
             }
 
             Graphics.Objects.Properties.GPropBrush currValue = ((Graphics.Objects.GMatrixGrid)graph).ColumnHeaderFgd;

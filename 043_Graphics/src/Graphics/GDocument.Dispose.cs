@@ -64,7 +64,7 @@ namespace Graphics
             {
               graphicObjects[i].UnregisterOnPropertyChanged(new(OnSubordinatePropertyChanged));
               graphicObjects[i].UnregisterAcceptGraphicObjectNameHandler(new(AcceptGraphicObjectName));
-              (graphicObjects[i]).Dispose();
+              graphicObjects[i].Dispose();
               graphicObjects[i] = null;
             }
           }

@@ -533,7 +533,7 @@ namespace Graphics
                         // from being saved.
                         try
                         {
-                            (allDocuments[count]).Dispose();
+                            allDocuments[count].Dispose();
                         }
                         catch
                         {

@@ -1,5 +1,3 @@
-using Kernel.Tag;
-
 namespace Graphics
 {
     public partial class GExpr

@@ -69,7 +69,7 @@ public partial class GRuntimeView : Window, IGWindow
                     // dropped, so a later pass finds nothing to dispose twice.
                     for (int i = 0; i < graphicObjects.Count; i++)
                     {
-                        (graphicObjects[i]).Dispose();
+                        graphicObjects[i].Dispose();
                         graphicObjects[i] = null;
                     }
 
@@ -96,7 +96,7 @@ public partial class GRuntimeView : Window, IGWindow
                         List<IGraphicObject> objects = binding.Value;
                         for (int j = 0; j < objects.Count; j++)
                         {
-                            (objects[j]).Dispose();
+                            objects[j].Dispose();
                             objects[j] = null;
                         }
 

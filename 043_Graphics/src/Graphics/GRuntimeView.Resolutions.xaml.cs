@@ -218,12 +218,12 @@ namespace Graphics {
 
                 // Dispatcher.CurrentDispatcher is the dispatcher of the calling thread, so the
                 // redraws run on whichever thread calls this.
-                Dispatcher.CurrentDispatcher.BeginInvoke((() => i.RenderObjectContent(true, g)), DispatcherPriority.Background);
+                Dispatcher.CurrentDispatcher.BeginInvoke(() => i.RenderObjectContent(true, g), DispatcherPriority.Background);
             }
         }
 
         void QueueGraphicUpdate(IGraphicObject graphicObject) {
-            Dispatcher.CurrentDispatcher.BeginInvoke((() => graphicObject.RenderObjectContent(true, this)), DispatcherPriority.Background);
+            Dispatcher.CurrentDispatcher.BeginInvoke(() => graphicObject.RenderObjectContent(true, this), DispatcherPriority.Background);
         }
 
         #endregion

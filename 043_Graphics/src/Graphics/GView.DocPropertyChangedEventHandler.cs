@@ -202,8 +202,8 @@ namespace Graphics
                             // because TransformToAncestor throws for them.
                             if (scroll.IsAncestorOf(m_oSelectedObjects[i].Component))
                             {
-                                transforms[i] = (m_oSelectedObjects[i].Component).TransformToAncestor(scroll);
-                                rects[i] = transforms[i].TransformBounds(new Rect(new Point(0, 0), (m_oSelectedObjects[i].Component).RenderSize));
+                                transforms[i] = m_oSelectedObjects[i].Component.TransformToAncestor(scroll);
+                                rects[i] = transforms[i].TransformBounds(new Rect(new Point(0, 0), m_oSelectedObjects[i].Component.RenderSize));
                                 llitleft[i] = left + rects[i].Left;
                                 llitup[i] = top + rects[i].Top;
 

@@ -81,18 +81,18 @@ namespace Graphics
                 if (isSaving && SelectedObjects.Count >= 1)
                 {
                     if (SelectedObjects.Count == 1)
-                        FillChildrenItems((((GDocument)(object)Document).getLogicalObjects()), oGraphicItem, isSaving, SelectedObjects[0]);
+                        FillChildrenItems(((GDocument)(object)Document).getLogicalObjects(), oGraphicItem, isSaving, SelectedObjects[0]);
                     return;
                 }
 
-                AddChildrenItems((((GDocument)(object)Document).getLogicalObjects()), m_oGraphicObjects[0]);
+                AddChildrenItems(((GDocument)(object)Document).getLogicalObjects(), m_oGraphicObjects[0]);
                 sortObj();
                 oComboView.SelectionDisplay = m_oGraphicObjects[0].DisplayName;
                 ScriptView.ReloadScripts(null, this);
             }
             else
             {
-                AddChildrenItems((((GDocument)(object)Document).getLogicalObjects()), m_oGraphicObjects[0]);
+                AddChildrenItems(((GDocument)(object)Document).getLogicalObjects(), m_oGraphicObjects[0]);
                 // The data context is assigned only after the items are filled, so the first
                 // binding sees the complete list.
                 oComboView.DataContext = m_oGraphicObjects;

@@ -33,7 +33,7 @@ namespace Graphics
 
             // Non-script references are ignored before any editor state is touched, so the script
             // view is left as it was.
-            if (!ReferenceIsScript(((reference)).FunctionName))
+            if (!ReferenceIsScript(reference.FunctionName))
             {
                 return;
             }
@@ -47,7 +47,7 @@ namespace Graphics
                             ? m_oSelectedObjects[0] : null), false);
             // Assumed to be a page script until the name fails the three page checks below.
             change = true;
-            function = ((reference)).FunctionName;
+            function = reference.FunctionName;
             if ((function == "OnOpen"))
             {
                 ((Selector)(ScriptView.tabControl1)).SelectedIndex = ((CollectionView)(((ItemsControl)(ScriptView.tabControl1)).Items)).IndexOf(ScriptView.tabItemSCR_OnOpen);
@@ -72,16 +72,16 @@ namespace Graphics
                         // From here on the tab is an object tab, so the final step records it as
                         // the last object tab, even when no event name matches.
                         change = false;
-                        if (!String.IsNullOrEmpty(((reference)).FunctionName))
+                        if (!String.IsNullOrEmpty(reference.FunctionName))
                         {
                             // A name without an underscore selects no tab, and the currently
                             // selected tab is still recorded.
-                            if (((reference)).FunctionName.Contains("_"))
+                            if (reference.FunctionName.Contains("_"))
                             {
                                 // Only the part after the first underscore is used. For
                                 // "Button1_MouseUp" the type is "MouseUp"; for "a_b_MouseUp" it is
                                 // "b", which matches nothing.
-                                type = ((reference)).FunctionName.Split('_')[1];
+                                type = reference.FunctionName.Split('_')[1];
                                 if ((type == "MouseUp"))
                                 {
                                     ((Selector)(ScriptView.tabControl1)).SelectedIndex = ((CollectionView)(((ItemsControl)(ScriptView.tabControl1)).Items)).IndexOf(ScriptView.tabItemOBJ_MouseUp);
@@ -155,11 +155,11 @@ namespace Graphics
             // tab.
             if (change)
             {
-                ScriptView.LastGrapTabItem = ((ScriptView.tabControl1)).SelectedItem as TabItem;
+                ScriptView.LastGrapTabItem = ScriptView.tabControl1.SelectedItem as TabItem;
             }
             else
             {
-                ScriptView.LastObjTabItem = ((ScriptView.tabControl1)).SelectedItem as TabItem;
+                ScriptView.LastObjTabItem = ScriptView.tabControl1.SelectedItem as TabItem;
             }
 
         }
@@ -179,11 +179,11 @@ namespace Graphics
             {
                 // Line numbers above LineCount, and zero or negative numbers, leave the caret and
                 // selection unchanged.
-                if ((editor.Document.LineCount >= ((reference)).Line))
+                if (editor.Document.LineCount >= reference.Line)
                 {
-                    if ((((reference)).Line > 0))
+                    if (reference.Line > 0)
                     {
-                        DocumentLine line = editor.Document.GetLineByNumber(((reference)).Line);
+                        DocumentLine line = editor.Document.GetLineByNumber(reference.Line);
                         editor.CaretOffset = line.Offset;
                         // A Column or Length of -1 means the reference has no span, so the whole
                         // line is selected.

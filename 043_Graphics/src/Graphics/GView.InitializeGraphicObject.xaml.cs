@@ -54,7 +54,7 @@ namespace Graphics
             //для GLabel наследуемого от контрола, не удалось вылетает exeption, 
             //    по умолчанию в xaml стоит свойство IsSelected=True
             if (obj.Component is UIElement && !(obj is GLabel) && !(obj is GNetControl))
-                Selector.SetIsSelected((obj.Component), false);
+                Selector.SetIsSelected(obj.Component, false);
 
             if (obj is GTab)
             {

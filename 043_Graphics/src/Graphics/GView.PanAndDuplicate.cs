@@ -100,7 +100,7 @@ public partial class GView : Grid, IView
         m_oSelectedObjects = m_oSelectedObjects.OrderBy(obj => obj.ZIndex).ToList();
         foreach (var selected in m_oSelectedObjects)
         {
-            holder.AddGraphicObject((IGraphicObject)(selected).Clone());
+            holder.AddGraphicObject((IGraphicObject)selected.Clone());
         }
 
         ClearSelection();

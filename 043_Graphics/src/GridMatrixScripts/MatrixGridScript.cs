@@ -48,7 +48,7 @@ namespace GridMatrixScripts
             }
             set
             {
-                (((AbstractGObject)gridObject).Component).Dispatcher.Invoke(new Action(() =>
+                ((AbstractGObject)gridObject).Component.Dispatcher.Invoke(new Action(() =>
                 {
                     DataGrid _helper = WPFHelper.FindVisualChild<DataGrid>(((AbstractGObject)gridObject).Component);
                     if (_helper != null)
@@ -114,7 +114,7 @@ namespace GridMatrixScripts
             }
             set
             {
-                (((AbstractGObject)gridObject).Component).Dispatcher.Invoke(new Action(()=> {
+                ((AbstractGObject)gridObject).Component.Dispatcher.Invoke(new Action(()=> {
                     DataGrid _helper = WPFHelper.FindVisualChild<DataGrid>(((AbstractGObject)gridObject).Component);
                         if (_helper != null)
                         {

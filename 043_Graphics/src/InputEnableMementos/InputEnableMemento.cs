@@ -34,7 +34,7 @@ namespace InputEnableMementos
             // indexed object to the grid.
             if (graph is Graphics.Objects.GGrouping && !string.IsNullOrEmpty((string)mName))
             {
-                graph = (((Graphics.Objects.GGrouping)graph).FindChildByName((string)mName));
+                graph = ((Graphics.Objects.GGrouping)graph).FindChildByName((string)mName);
             }
 
             Graphics.Objects.Properties.GPropBool currValue = ((Graphics.Objects.GMatrixGrid)graph).InputEnable;

@@ -205,9 +205,9 @@ namespace ShowLineUndo
             {
                 memento = new ShowLineMemento(objectIndex, (string)childName, sl);
             }
-            (((Graphics.Objects.ChartObjects.GAbstractGraph)grObj).Config).InUndoRedo = true;
+            ((Graphics.Objects.ChartObjects.GAbstractGraph)grObj).Config.InUndoRedo = true;
             ((Graphics.Objects.ChartObjects.GAbstractGraph)grObj).Config.ShowLine = (Graphics.Objects.Properties.GPropBool)showLine;
-            (((Graphics.Objects.ChartObjects.GAbstractGraph)grObj).Config).InUndoRedo = false;
+            ((Graphics.Objects.ChartObjects.GAbstractGraph)grObj).Config.InUndoRedo = false;
             return memento;
         }
     }
@@ -311,9 +311,9 @@ namespace ShowMarkersUndo
             {
                 memento = new ShowMarkersMemento(objectIndex, (string)childName, sm);
             }
-            (((Graphics.Objects.ChartObjects.GAbstractGraph)grObj).Config).InUndoRedo = true;
+            ((Graphics.Objects.ChartObjects.GAbstractGraph)grObj).Config.InUndoRedo = true;
             ((Graphics.Objects.ChartObjects.GAbstractGraph)grObj).Config.ShowMarkers = (Editors.PropertyObjects.PropBool)showMarkers;
-            (((Graphics.Objects.ChartObjects.GAbstractGraph)grObj).Config).InUndoRedo = false;
+            ((Graphics.Objects.ChartObjects.GAbstractGraph)grObj).Config.InUndoRedo = false;
             return memento;
         }
     }

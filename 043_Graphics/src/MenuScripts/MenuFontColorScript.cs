@@ -19,7 +19,7 @@ namespace MenuScripts
         {
             get
             {
-                return (((AbstractGObject)menuObject).Component).Dispatcher.Invoke(() =>
+                return ((AbstractGObject)menuObject).Component.Dispatcher.Invoke(() =>
                 {
                 try
                 {
@@ -41,7 +41,7 @@ namespace MenuScripts
             }
             set
             {
-                (((AbstractGObject)menuObject).Component).Dispatcher.Invoke(new Action(() =>
+                ((AbstractGObject)menuObject).Component.Dispatcher.Invoke(new Action(() =>
                         {
                             // A string that is not a valid colour throws, so the colour and header
                             // stay as they were; a non-solid brush becomes null via the cast.

@@ -34,7 +34,7 @@ namespace RowHeaderForegroundMementos
             // object as the grid.
             if (graph is Graphics.Objects.GGrouping && !string.IsNullOrEmpty((string)mName))
             {
-                graph = (((Graphics.Objects.GGrouping)graph).FindChildByName((string)mName));
+                graph = ((Graphics.Objects.GGrouping)graph).FindChildByName((string)mName);
             }
 
             Graphics.Objects.Properties.GPropBrush currValue = ((Graphics.Objects.GMatrixGrid)graph).RowHeaderFgd;

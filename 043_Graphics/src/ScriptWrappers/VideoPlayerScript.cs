@@ -25,7 +25,7 @@ namespace ScriptWrappers
                 string v = "";
                 // Invoke blocks the calling script until the UI thread runs this, so v is set
                 // before it is returned.
-                f.Component.Dispatcher.Invoke((() =>
+                f.Component.Dispatcher.Invoke(() =>
                 {
                     try
                     {
@@ -39,12 +39,12 @@ namespace ScriptWrappers
 
                     }
 
-                })); 
+                }); 
                 return v;
             }
             set {
 
-                this.f.Component.Dispatcher.Invoke((() =>
+                this.f.Component.Dispatcher.Invoke(() =>
                 {
                     try
                     {
@@ -58,7 +58,7 @@ namespace ScriptWrappers
                     {
 
                     }   
-                }));
+                });
             }
         }
 
@@ -74,7 +74,7 @@ namespace ScriptWrappers
 
         void IVideoPlayer.Play()
         {
-            this.f.Component.Dispatcher.Invoke((() =>
+            this.f.Component.Dispatcher.Invoke(() =>
             {
                 try
                 {
@@ -89,12 +89,12 @@ namespace ScriptWrappers
                 }
             
 
-            }));
+            });
         }
 
         void IVideoPlayer.Pause()
         {
-            this.f.Component.Dispatcher.Invoke((() =>
+            this.f.Component.Dispatcher.Invoke(() =>
             {
                 try
                 {
@@ -107,12 +107,12 @@ namespace ScriptWrappers
                 }
                 
 
-            }));
+            });
         }
 
         void IVideoPlayer.Stop()
         {
-            this.f.Component.Dispatcher.Invoke((() =>
+            this.f.Component.Dispatcher.Invoke(() =>
             {
                 try
                 {
@@ -124,7 +124,7 @@ namespace ScriptWrappers
                 }
 
 
-            }));
+            });
         }
     }
 }

@@ -26,7 +26,6 @@ namespace StartMaximizedUndo
         {
             GraphicsDocProperty graphicDocggraphicObj = (GraphicsDocProperty)GraphicObjList[_indexInMemento];
 
-            // The cast requires Value to hold a bool; any other value throws here.
             bool propValOld = graphicDocggraphicObj.StartMaximized.Value;
 
             // The flag keeps the write below from being recorded as a new user change.

@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using Google.Protobuf;
-using Kernel.Tag;
-using ServiceCommonTypes.Tags;
-using static GrpcProto.Protos.Tags;
 
 namespace Kernel.Clients
 {

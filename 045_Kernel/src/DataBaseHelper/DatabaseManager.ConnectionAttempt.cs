@@ -1,9 +1,6 @@
 using System;
 using System.Data;
 using System.Threading;
-using System.Threading.Tasks;
-using Kernel.Helpers;
-using Kernel.Messages;
 
 namespace Kernel.DataBaseHelper
 {

@@ -516,7 +516,7 @@ namespace Kernel.Helpers
             // so that only '%' acts as a wildcard. For example, 'AB%' becomes ^AB.*$.
             val2 = ((string)val2).Trim().Trim('\'');
             val2 = Regex.Escape((string)val2);
-            val2 = ("^" + ((string)val2).Replace("%", ".*") + "$");
+            val2 = "^" + ((string)val2).Replace("%", ".*") + "$";
             Regex regex = new Regex((string)val2);
             return regex.IsMatch((string)val);
         }

@@ -388,7 +388,7 @@ namespace Kernel.History
                 foreach (object[] value in values)
                 {
                     HistoryItem item = new HistoryItem();
-                    item.Value = (value[1]).ToString();
+                    item.Value = value[1].ToString();
                     // The casts rely on Read's fixed array layout: index 1 is the value, 2 the
                     // quality and 3 the timestamp as a DateTime, because tsAsDate is true here.
                     item.Quality = (int)value[2];
@@ -418,7 +418,7 @@ namespace Kernel.History
                 foreach (object[] value in values)
                 {
                     HistoryEngItem item = new HistoryEngItem();
-                    item.Value = (value[1]).ToString();
+                    item.Value = value[1].ToString();
                     item.Quality = (int)value[2];
                     // With tsAsDate false, index 3 holds the raw ticks as a long instead of a
                     // DateTime.

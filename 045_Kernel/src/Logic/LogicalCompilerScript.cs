@@ -237,7 +237,7 @@ namespace Kernel.Logic
                     {
                         // The stream is written to CompilerFile only when GenerateDll is set and
                         // the emit succeeded, so a failed emit keeps the existing file.
-                        eResult = (GenerateCode(sourceCodeList)).Emit(memStream);
+                        eResult = GenerateCode(sourceCodeList).Emit(memStream);
 
                         if (GenerateDll && eResult != null && eResult.Success)
                         {
@@ -428,7 +428,7 @@ namespace Kernel.Logic
             {
                 using (MemoryStream memStream = new MemoryStream())
                 {
-                    EmitResult eResult = (this.GenerateCode(fullCode)).Emit(memStream);
+                    EmitResult eResult = this.GenerateCode(fullCode).Emit(memStream);
 
                     if (eResult != null && eResult.Success)
                     {

@@ -1,8 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.Reflection;
-using Kernel.Engine;
-
 namespace Kernel.Logic
 {
     /// <summary>
@@ -14,7 +9,5 @@ namespace Kernel.Logic
         private int _line;
         private bool _isServiceLogic;
         private bool _disposed;
-
-
     }
 }

@@ -16,7 +16,7 @@ namespace Kernel.Tag
         public void InitOptional(IAlarm alarm)
         {
             // Each alarm owns a fixed, contiguous block of property ids: 12-22 here, then 23-33,
-            // 34-44, 45-55, 56-68, 69-81, 82-93 and 117-127. Ids are cast to byte, so they must
+            // 34-44, 45-55, 56-68, 69-81, 82-93 and 117-127. Ids are bytes, so they must
             // stay within 0-255. A new alarm or field needs an id outside every existing block, or
             // it will clash with another alarm's property.
             if (_limitAlarmLoLo != null && (alarm == null || _limitAlarmLoLo == alarm))

@@ -199,8 +199,6 @@ namespace AlarmsEditor.Util
 
                     if (tgBool != null)
                     {
-                        // Both casts assume the boolean alarm objects implement IAlarmEnabled; if
-                        // not, the cast throws out of the method.
                         if (tgBool.BooleanAlarm.IsEnabled.ValueBool)
                         {
                             alarmTypes.Add(0);

@@ -59,7 +59,7 @@ namespace ConfigSuite.ProjectSettings
                         // Matching is by Method alone, so handlers on different targets that share
                         // a method are treated as the same and each match removes the passed
                         // handler once more.
-                        if ((dels[i]).Method == handler.Method)
+                        if (dels[i].Method == handler.Method)
                         {
                             ev -= handler;
                         }
@@ -95,7 +95,7 @@ namespace ConfigSuite.ProjectSettings
                     Delegate[] dels = sendToRedundant.GetInvocationList();
                     for (int i = 0; i < dels.Length; i++)
                     {
-                        if ((dels[i]).Method == handler.Method)
+                        if (dels[i].Method == handler.Method)
                         {
                             sendToRedundant -= handler;
                         }

@@ -952,13 +952,13 @@ namespace EventsEditor
                 if (evt is EventTagTrigger)
                 {
                     ((EventTagTrigger)evt).TagTriggerExpression = logicalFactory.CreateExpr(nameDoc + "_Trigger" + i.ToString(), false);
-                    (((EventTagTrigger)evt).TagTriggerExpression).SourceCode = ((EventTagTrigger)evt).TagTrigger;
+                    ((EventTagTrigger)evt).TagTriggerExpression.SourceCode = ((EventTagTrigger)evt).TagTrigger;
                     objFromTag = ((EventTagTrigger)evt).TagTriggerExpression;
                 }
                 else if (evt is EventCondition)
                 {
                     ((EventCondition)evt).ConditionTriggerExpression = logicalFactory.CreateExpr(nameDoc + "_Condition" + i.ToString(), false);
-                    (((EventCondition)evt).ConditionTriggerExpression).SourceCode = ((EventCondition)evt).ConditionTrigger;
+                    ((EventCondition)evt).ConditionTriggerExpression.SourceCode = ((EventCondition)evt).ConditionTrigger;
                     objFromTag = ((EventCondition)evt).ConditionTriggerExpression;
                 }
                 // An expression action gets its own unit and may sit alongside a trigger unit for
@@ -994,13 +994,13 @@ namespace EventsEditor
                         if (evt2 is EventTagTrigger)
                         {
                             ((EventTagTrigger)evt2).TagTriggerExpression = logicalFactory.CreateExpr(nameDoc + "_Trigger" + j.ToString(), false);
-                            (((EventTagTrigger)evt2).TagTriggerExpression).SourceCode = ((EventTagTrigger)evt2).TagTrigger;
+                            ((EventTagTrigger)evt2).TagTriggerExpression.SourceCode = ((EventTagTrigger)evt2).TagTrigger;
                             objFromTag = ((EventTagTrigger)evt2).TagTriggerExpression;
                         }
                         else if (evt2 is EventCondition)
                         {
                             ((EventCondition)evt2).ConditionTriggerExpression = logicalFactory.CreateExpr(nameDoc + "_Condition" + j.ToString(), false);
-                            (((EventCondition)evt2).ConditionTriggerExpression).SourceCode = ((EventCondition)evt2).ConditionTrigger;
+                            ((EventCondition)evt2).ConditionTriggerExpression.SourceCode = ((EventCondition)evt2).ConditionTrigger;
                             objFromTag = ((EventCondition)evt2).ConditionTriggerExpression;
                         }
                         if (evt2.ActionTypeIndex == (int)EventActionTypes.Expressions)

@@ -252,7 +252,7 @@ namespace EventsEditor
                     {
                         for (int i = 0; i < _eventsSerialization.Count; i++)
                         {
-                            (_eventsSerialization[i]).Dispose();
+                            _eventsSerialization[i].Dispose();
                             _eventsSerialization[i] = null;
                         }
                         _eventsSerialization.Clear();

@@ -49,7 +49,7 @@ internal class ConditionEngine : AbstractEventEngine
         if (GetConditionExpression() == null)
             return GetConditionResultValue();
 
-        var cond = (GetConditionExpression()).Execute<bool>(null);
+        var cond = GetConditionExpression().Execute<bool>(null);
         // ConditionTrue is only changed on a transition, so repeated true results add this engine
         // once rather than on every check.
         if (cond == GetConditionResultValue())
@@ -86,5 +86,5 @@ internal class ConditionEngine : AbstractEventEngine
     /// <summary>
     /// Assumes an expression is present; a null expression makes this getter throw.
     /// </summary>
-    public override string ReasonExecuted => ConfigSuite.Internationalization.StringTable.Trigger_Reason_Condition + (GetConditionExpression()).SourceCode;
+    public override string ReasonExecuted => ConfigSuite.Internationalization.StringTable.Trigger_Reason_Condition + GetConditionExpression().SourceCode;
 }

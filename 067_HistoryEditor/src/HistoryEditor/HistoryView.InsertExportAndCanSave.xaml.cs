@@ -187,8 +187,7 @@ namespace HistoryEditor {
                       this.Document.Name,
                       exception);
 
-                Logger.Log(
-                    LogLevel.MessageSeverity.Info, message);
+                Logger.Log(LogLevel.MessageSeverity.Info, message);
             }
         }
 
@@ -234,8 +233,7 @@ namespace HistoryEditor {
                     MessageBoxImage.Warning);
 
                 Logger
-                    .Log(
-                    LogLevel.MessageSeverity.Info,
+                    .Log(LogLevel.MessageSeverity.Info,
                     new MessageData(
                     StringTable.HistoryView_DuplicatedTags,
                     this.Document.FullNameDocument,
@@ -249,8 +247,7 @@ namespace HistoryEditor {
                     MessageBoxImage.Warning);
 
                 Logger
-                    .Log(
-                    LogLevel.MessageSeverity.Info,
+                    .Log(LogLevel.MessageSeverity.Info,
                     new MessageData(
                     StringTable.HistoryView_DuplicatedTags,
                     this.Document.FullNameDocument,
@@ -264,8 +261,7 @@ namespace HistoryEditor {
                     MessageBoxImage.Warning);
 
                 Logger
-                    .Log(
-                    LogLevel.MessageSeverity.Info,
+                    .Log(LogLevel.MessageSeverity.Info,
                     new MessageData(
                     StringTable.Hist_Error_SameName,
                     this.Document.FullNameDocument,
@@ -293,8 +289,7 @@ namespace HistoryEditor {
                     MessageBoxImage.Warning);
 
                 Logger
-                    .Log(
-                    LogLevel.MessageSeverity.Info,
+                    .Log(LogLevel.MessageSeverity.Info,
                     new MessageData(
                     StringTable.HistoryView_SaveAs_Error,
                     this.Document.FullNameDocument,

@@ -22,7 +22,7 @@ namespace ComboSelectionMementos
         public override IMemento<ArrayList> Restore(ArrayList listOfThings)
         {
             // Create a memento for this UI element and this event.
-            var element = ((System.Windows.Controls.ComboBox)((System.Windows.UIElement)(listOfThings[_index])));
+            var element = ((System.Windows.Controls.ComboBox)((System.Windows.UIElement)listOfThings[_index]));
             // Reading SelectedIndex before setting it lets the returned step reselect the item
             // that was shown before the restore.
             var memento = new ComboSelectionMemento(_index, element.SelectedIndex);

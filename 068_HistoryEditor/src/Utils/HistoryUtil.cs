@@ -1476,9 +1476,7 @@ namespace HistoryEditor.Utils
                         }
 
                         histDoc.Save();
-                        // The event reports the requested type, the stored table name and quality
-                        // flag. The cast to bool throws if the document's StoreQuality is null, so
-                        // that value must always be set once the document is saved.
+                        // The event reports the requested type, the stored table name and quality flag.
                         UpdateTableTypeEvent?.Invoke(docName, type, histDoc.TableName, histDoc.StoreQuality);
                     }
                     return true;

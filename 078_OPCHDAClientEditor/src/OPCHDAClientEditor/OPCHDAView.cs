@@ -50,8 +50,7 @@ namespace OPCHDAClientEditor
                 // nothing is removed and the whole name is kept.
                 string mFullName_ = tag.Name.ValueString.Remove(0, tag.Name.ValueString.LastIndexOf('/') + 1);
                 string mParcialName_ = "";
-                // A tag with no parcial path falls back to its atomic name. This assumes the tag
-                // implements ITypeString, otherwise the cast throws.
+                // A tag with no parcial path falls back to its atomic name.
                 if (string.IsNullOrEmpty(Kernel.Helpers.Paths.GetParcialPath(tag.Name.ValueString)))
                     mParcialName_ = tag.AtomicName;
                 else

@@ -89,8 +89,8 @@ namespace ZentaDex.Libs
             {
                 if (sPassword != null)
                 {
-                    // The handler's result is cast straight to LoginError, so the int returned to
-                    // scripts is that enum's underlying value.
+                    // Login returns a LoginError; the int returned to scripts is that enum's
+                    // underlying value.
                     error = SecurityHandler.Login(sLogin, sPassword, domainUser, domainPassword, true);
                     // Runs only after a real login attempt, so the failed-attempt count checked
                     // here always includes the attempt just made.

@@ -460,8 +460,7 @@ namespace VXLEditor
             {
                 if (reference.GetReferenceInfo() == "Enabled")
                 {
-                    // The enable reference is focused through the bool control's expression box,
-                    // which is cast to PhiTextBox.
+                    // The enable reference is focused through the bool control's expression box.
                     FocusManager.SetFocusedElement(this, this.BControl.expContent());
                     this.BControl.FocusTagExpression();
                 }

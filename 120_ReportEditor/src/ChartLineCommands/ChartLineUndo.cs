@@ -25,7 +25,6 @@ namespace ChartLineCommands
         {
             var chart = (state[_index] as WPFHelpers.Collections.PHIObservableCollectionWpf<RChart>).FirstOrDefault(item => item.Name.Equals(_chartName));
            
-            // The cast throws if ShowLine.Value is null or not a bool.
             var memento = new ChartLineUndo(_index, _chartName, chart.Config.ShowLine.Value );
 
             // The old value is read first, so the returned step toggles back to it.

@@ -50,8 +50,8 @@ namespace GridSnapshots
                     RichTextBox lineObject = target[_position] as RichTextBox;
                     // The current document and grids are captured first so the returned memento
                     // can redo this restore.
-                    FlowDocument oldDocument = ((ReportDocument)((ReportView)(lineObject).DataContext).Document).CopyFlowDocument();
-                    PHIObservableCollectionWpf<ReportEditor.Objects.RDataGrid> oldDataGrids = ((ReportDocument)((ReportView)(lineObject).DataContext).Document).DataGrids;
+                    FlowDocument oldDocument = ((ReportDocument)((ReportView)lineObject.DataContext).Document).CopyFlowDocument();
+                    PHIObservableCollectionWpf<ReportEditor.Objects.RDataGrid> oldDataGrids = ((ReportDocument)((ReportView)lineObject.DataContext).Document).DataGrids;
                     memento = new FlowDocumentMemento(_position, oldDocument, oldDataGrids);
 
                     // The saved document is round-tripped through XAML to build a fresh
@@ -74,8 +74,8 @@ namespace GridSnapshots
                     // stored position.
                     RichTextBox lineObject = target[6] as RichTextBox;
 
-                    FlowDocument oldDocument = ((ReportDocument)((ReportView)(lineObject).DataContext).Document).CopyFlowDocument();
-                    PHIObservableCollectionWpf<ReportEditor.Objects.RDataGrid> oldDataGrids = ((ReportDocument)((ReportView)(lineObject).DataContext).Document).DataGrids;
+                    FlowDocument oldDocument = ((ReportDocument)((ReportView)lineObject.DataContext).Document).CopyFlowDocument();
+                    PHIObservableCollectionWpf<ReportEditor.Objects.RDataGrid> oldDataGrids = ((ReportDocument)((ReportView)lineObject.DataContext).Document).DataGrids;
 
                     string docString = XamlWriter.Save(_oldDocument);
 
@@ -90,7 +90,7 @@ namespace GridSnapshots
                     // holds the pre-restore content.
                     memento = new FlowDocumentMemento(_position, oldDocument, oldDataGrids);
 
-                    ((ReportDocument)((ReportView)(lineObject).DataContext).Document).DataGrids = _oldDataGrids;
+                    ((ReportDocument)((ReportView)lineObject.DataContext).Document).DataGrids = _oldDataGrids;
                 }
                 
             }

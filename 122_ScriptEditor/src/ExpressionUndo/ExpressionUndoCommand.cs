@@ -30,8 +30,7 @@ namespace ExpressionUndo
         /// <param name="views">ערכת מחלקות בתוך העורך</param>
         public override Memento.IMemento<ArrayList> Restore(ArrayList views)
         {
-            // The index must be valid in views, and that view's BControl must be a BoolControl, or
-            // the cast throws.
+            // The index must be valid in views and hold an SView, or the cast throws.
             BoolControl control = ((SView)views[viewIndex]).BControl;
             // Capture the current expression before replacing it; the returned step applies it
             // back, which makes each undo redoable.

@@ -42,7 +42,7 @@ namespace IsViewerTagMementos
 
             if (wrapper.View.CanReselectInUndoRedo)
             {
-                if ((wrapper.View.TagList.SelectedItem)?.Data != wrapper)
+                if (wrapper.View.TagList.SelectedItem?.Data != wrapper)
                     bOldViewSortMode = true;
 
                 if (bOldViewSortMode)

@@ -40,7 +40,7 @@ namespace OnMessageMementos
 
             if (wrapper.View.CanReselectInUndoRedo)
             {
-                if ((wrapper.View.TagList.SelectedItem)?.Data != wrapper)
+                if (wrapper.View.TagList.SelectedItem?.Data != wrapper)
                     bOldViewSortMode = true;
 
                 if (bOldViewSortMode)

@@ -44,7 +44,7 @@ namespace OpcAccessMementos
             // edited row's property panel follows the undo.
             if (wrapper.View.CanReselectInUndoRedo)
             {
-                if ((wrapper.View.TagList.SelectedItem)?.Data != wrapper)
+                if (wrapper.View.TagList.SelectedItem?.Data != wrapper)
                     bOldViewSortMode = true;
 
                 if (bOldViewSortMode)

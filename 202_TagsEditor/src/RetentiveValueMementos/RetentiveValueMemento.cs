@@ -40,7 +40,7 @@ namespace RetentiveValueMementos
             // the row itself is selected in every case.
             if (wrapper.View.CanReselectInUndoRedo)
             {
-                if ((wrapper.View.TagList.SelectedItem)?.Data != wrapper)
+                if (wrapper.View.TagList.SelectedItem?.Data != wrapper)
                     bOldViewSortMode = true;
 
                 if (bOldViewSortMode)

@@ -55,7 +55,7 @@ namespace TagCommMementos
             if (tagWr.View.CanReselectInUndoRedo)
             {
                 // The property panel is refreshed only when another row, or no row, is selected.
-                if ((tagWr.View.TagList.SelectedItem)?.Data != tagWr)
+                if (tagWr.View.TagList.SelectedItem?.Data != tagWr)
                     updateGrid = true;
 
                 if (updateGrid)

@@ -1096,7 +1096,7 @@ namespace TagsEditor
                         // Only a tag whose direct parent's StringType equals this document's full
                         // name is treated as the renamed member. Any other member is searched
                         // recursively for nested uses of the type.
-                        if(tag.AtomicName.Equals(tagNameOld) && (tag.GetParent()).StringType == Paths.GetDocumentFullNameFromPath(Path, this.Editor.Path, this.Editor.Extention))
+                        if(tag.AtomicName.Equals(tagNameOld) && tag.GetParent().StringType == Paths.GetDocumentFullNameFromPath(Path, this.Editor.Path, this.Editor.Extention))
                         {
                             string tagNameNew_aux = tagNameNew;
 

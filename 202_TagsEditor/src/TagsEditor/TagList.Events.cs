@@ -129,7 +129,7 @@ namespace TagsEditor
 
                 case "Freeze":
                     // Two cases: FreezeAlarm is not created yet or it is ready to be pushed
-                    if (((ITagNumeric)tag).FreezeAlarm is null || (((ITagNumeric)tag).FreezeAlarm).CanPush)
+                    if (((ITagNumeric)tag).FreezeAlarm is null || ((ITagNumeric)tag).FreezeAlarm.CanPush)
                     {
                         PushTagFreezeMemento(tag as ITagNumeric, i, -1);
                     }

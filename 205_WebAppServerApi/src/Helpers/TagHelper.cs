@@ -458,7 +458,7 @@ namespace WebAppServerApi.Helpers
 
                         if (t is AbstractVector)
                         {
-                            changedItems[i].Value = TagManager.GetVectorFullName((t as DynamicVector));
+                            changedItems[i].Value = TagManager.GetVectorFullName(t as DynamicVector);
                         }
                         else if (t is TagManager)
                         {

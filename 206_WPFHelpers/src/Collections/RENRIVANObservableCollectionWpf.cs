@@ -516,7 +516,7 @@ namespace WPFHelpers.Collections
                     // it throws InvalidCastException. A null item never matches.
                     IComparable current = (IComparable)iEnumerator.Current;
 
-                    if (((item) != null) && item.CompareTo(current) == 0)
+                    if ((item != null) && item.CompareTo(current) == 0)
                     {
                         return true;
                     }

@@ -4,13 +4,11 @@ using System.Collections.Generic;
 namespace WPFHelpers.Compilers
 {
     /// <summary>
-    /// The members the conversion passes of CsToJsObject use under their short names, the
-    /// receiver extraction and the ToString pass.
+    /// The members the conversion passes of CsToJsObject use, the receiver extraction and
+    /// the ToString pass.
     /// </summary>
     public partial class CsToJsObject
     {
-        // Names the other parts use for members that exist under another name.
-
         // The conversion rule tables (C# member -> JavaScript template) are held hidden in the
         // product and are not in the tree: the tables are empty, so these passes change nothing.
         private static readonly Dictionary<string, string> NoRules = new Dictionary<string, string>();

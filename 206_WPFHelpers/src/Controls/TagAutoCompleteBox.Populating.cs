@@ -8,8 +8,8 @@ using Kernel.Tag;
 namespace WPFHelpers.Controls
 {
     /// <summary>
-    /// The state the other parts of TagAutoCompleteBox share under their short names, and the
-    /// filling of the suggestion list.
+    /// The state the other parts of TagAutoCompleteBox share, and the filling of the
+    /// suggestion list.
     /// </summary>
     public partial class TagAutoCompleteBox
     {

@@ -71,13 +71,13 @@ namespace WPFHelpers.Dialogs
             if (IsRunning == false)
                 return;
 
-            popupWindow.Dispatcher.Invoke((() =>
+            popupWindow.Dispatcher.Invoke(() =>
             {
                 ProgressBarPopup.popupWindow.Value++;
 
                 if (ProgressBarPopup.popupWindow != null)
                     ProgressBarPopup.popupWindow.UpdateLayout();
-            }));
+            });
         }
 
         public static void IncrementProgress(double increment, string description)
@@ -229,10 +229,10 @@ namespace WPFHelpers.Dialogs
         {
             // Setting DialogResult on the window's own thread ends its ShowDialog, which lets the
             // popup thread run to completion.
-            popupWindow?.Dispatcher.Invoke((() =>
+            popupWindow?.Dispatcher.Invoke(() =>
             {
                 popupWindow.DialogResult = true;
-            }));
+            });
 
             WPFHelper.DoEvents();
 

@@ -90,9 +90,9 @@ namespace ChartUndo.IntervalAxisY
 				currentState = new IntervalAxisYMemento(this.Index, (string)this.ObjectName, o2old);
 
 			//restore object's old value
-			(((GAbstractGraph)o).Config).InUndoRedo = true;
+			((GAbstractGraph)o).Config.InUndoRedo = true;
 			((GAbstractGraph)o).Config.IntervalAxisY = (GPropEditDouble)this.Old;
-			(((GAbstractGraph)o).Config).InUndoRedo = false;
+			((GAbstractGraph)o).Config.InUndoRedo = false;
 
 			// Running this step again restores the interval that was just replaced.
 			return currentState;

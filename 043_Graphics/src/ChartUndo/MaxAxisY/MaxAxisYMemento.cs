@@ -90,9 +90,9 @@ namespace ChartUndo.MaxAxisY
 				currentState = new MaxAxisYMemento(this.Index, (string)this.ObjectName, o2old);
 
 			//restore object's old value
-			(((GAbstractGraph)o).Config).InUndoRedo = true;
+			((GAbstractGraph)o).Config.InUndoRedo = true;
 			((GAbstractGraph)o).Config.MaxAxisY = (GPropEditDouble)this.Old;
-			(((GAbstractGraph)o).Config).InUndoRedo = false;
+			((GAbstractGraph)o).Config.InUndoRedo = false;
 
 			// Running this step again restores the value that was just replaced.
 			return currentState;

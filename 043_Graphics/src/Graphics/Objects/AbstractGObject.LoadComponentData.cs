@@ -213,7 +213,7 @@ namespace Graphics.Objects
             // itself was given.
             if ((Component is NetControlWrapper))
             {
-                ((((NetControlWrapper)(Component)).wfHost)).IsEnabled = true;
+                (((NetControlWrapper)(Component)).wfHost).IsEnabled = true;
             }
 
             SetNotificationChange();

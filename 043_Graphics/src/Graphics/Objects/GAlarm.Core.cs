@@ -12,7 +12,7 @@ using WPFHelpers.Controls;
 namespace Graphics.Objects
 {
     /// <summary>
-    /// The alarm viewer's grid and the names the other pieces of GAlarm use for its fields.
+    /// The alarm viewer's grid and the refresh source the other pieces of GAlarm use.
     /// </summary>
     public partial class GAlarm
     {

@@ -116,7 +116,7 @@ namespace Graphics.Objects {
 			// IMPLEMENTAZIONE FORMATTAZIONE TESTO FONT ->
 			//Fonts
 			this.fontFormat.Load((this.buttonElement as System.Windows.Controls.Primitives.ButtonBase));
-			((this.buttonElement as System.Windows.Controls.Primitives.ButtonBase)).FontFamily = fontFormat.GetFontFamily();
+			(this.buttonElement as System.Windows.Controls.Primitives.ButtonBase).FontFamily = fontFormat.GetFontFamily();
 
 			// The toggle tag can only be edited when toggle mode is on.
 			this.ButtonToggleButton.Tag.IsEnabled = this.ButtonToggleButton.ToggleButton.Value;
@@ -173,7 +173,7 @@ namespace Graphics.Objects {
 					if (trigger.Property.Name == "IsPressed" && !borderPressedThickness.HasValue) {
 						foreach (Setter setter in trigger.Setters) {
 							if (setter.Property.Name == "BorderThickness") {
-								borderPressedThickness = (Thickness)(setter).Value;
+								borderPressedThickness = (Thickness)setter.Value;
 							}
 						}
 					}

@@ -193,7 +193,7 @@ namespace Graphics.Objects
                 TagManager.GetAllITags(ta, ITagList);
                 for (int j = 0; j < ITagList.Count; j++)
                 {
-                    HTMLCBText = "\t\t\t\t<option id=\"opt" + i + comboboxId + "\" " + GetLegendStyle.Insert(GetLegendStyle.Length - 1, reverseOpt) + "value='" + i + "'>" + "@" + (ITagList[j]).AtomicName + "</option>\n";
+                    HTMLCBText = "\t\t\t\t<option id=\"opt" + i + comboboxId + "\" " + GetLegendStyle.Insert(GetLegendStyle.Length - 1, reverseOpt) + "value='" + i + "'>" + "@" + ITagList[j].AtomicName + "</option>\n";
                     oubtHTMLCBItem += HTMLCBText;
                     i++;
                 }

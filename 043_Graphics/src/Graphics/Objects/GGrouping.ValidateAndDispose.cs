@@ -159,7 +159,7 @@ namespace Graphics.Objects
                             // The style handler is removed before each child is disposed. Null
                             // slots are skipped, so the list may hold null entries.
                             childItems[i].UnregisterGetObjectStyle(Gobj_GetObjectStyleEvent);
-                            (childItems[i]).Dispose();
+                            childItems[i].Dispose();
                             childItems[i] = null;
                         }
                     }

@@ -49,7 +49,7 @@ namespace Graphics.Objects
 
                 for (int i = 0; i < atomicTagNames.Count; i++)
                 {
-                    stringToReturn += "\t\t\t\t<option id=\"opt" + cont + objName + "\" " + GetLegendStyle.Insert(GetLegendStyle.Length - 1, dir) + "value='" + cont + "'>" + "@" + (atomicTagNames[i]).AtomicName + "</option>\n";
+                    stringToReturn += "\t\t\t\t<option id=\"opt" + cont + objName + "\" " + GetLegendStyle.Insert(GetLegendStyle.Length - 1, dir) + "value='" + cont + "'>" + "@" + atomicTagNames[i].AtomicName + "</option>\n";
                     cont++;
                 }
             }

@@ -22,7 +22,7 @@ namespace Graphics.Objects
         /// <summary>
         /// Gets or sets bool value if show gridLinesis true or false.
         /// </summary>
-        [OrderCategory((9))]
+        [OrderCategory(9)]
         [AttributeDisplayName("DisplayName_MG_ShowGridLines")]
         [AttributeCategory("Category_Configuration")]
         [AttributeDescription("Description_MG_ShowGridLines")]
@@ -44,7 +44,7 @@ namespace Graphics.Objects
         /// <summary>
         /// Gets or sets double value of the height of each row.
         /// </summary>
-        [OrderCategory((7))]
+        [OrderCategory(7)]
         [AttributeDisplayName("DisplayName_MG_RowHeight")]
         [AttributeCategory("Category_Configuration")]
         [AttributeDescription("Description_MG_RowHeight")]
@@ -63,7 +63,7 @@ namespace Graphics.Objects
         /// <summary>
         /// Gets or sets double value of the width of each column.
         /// </summary>
-        [OrderCategory((8))]
+        [OrderCategory(8)]
         [AttributeDisplayName("DisplayName_MG_ColumnWidth")]
         [AttributeCategory("Category_Configuration")]
         [AttributeDescription("Description_MG_ColumnWidth")]
@@ -83,7 +83,7 @@ namespace Graphics.Objects
         /// <summary>
         /// Gets or sets the boolean value for Enabling of the grid widget.
         /// </summary>
-        [OrderCategory((11))]
+        [OrderCategory(11)]
         [AttributeDisplayName("DisplayName_MG_InputEnable")]
         [AttributeCategory("Category_Configuration")]
         [AttributeDescription("Description_MG_InputEnable")]
@@ -105,7 +105,7 @@ namespace Graphics.Objects
         /// <summary>
         /// Gets or sets the boolean value for automatic cell size.
         /// </summary>
-        [OrderCategory((10))]
+        [OrderCategory(10)]
         [AttributeDisplayName("DisplayName_CellAutoSize")]
         [AttributeCategory("Category_Configuration")]
         [AttributeDescription("Description_CellAutoSize")]
@@ -129,7 +129,7 @@ namespace Graphics.Objects
         /// </summary>
         [AttributeDisplayName("DisplayName_MG_GFont")]
         [AttributeCategory("Category_Configuration")]
-        [OrderCategory((2))]
+        [OrderCategory(2)]
         [AttributeDescription("Description_MG_GFont")]
         [AttributeTooltip("PropertyGrid_Config_Font")]
 
@@ -149,7 +149,7 @@ namespace Graphics.Objects
         /// <summary>
         /// Gets or sets the NumberOfDecimals.
         /// </summary>
-        [OrderCategory((12))]
+        [OrderCategory(12)]
         [AttributeDisplayName("DisplayName_NumberOfDecimals")]
         [AttributeCategory("Category_Configuration")]
         [AttributeDescription("Description_NumberOfDecimals")]
@@ -163,7 +163,7 @@ namespace Graphics.Objects
             }
         }
 
-        [OrderCategory((13))]
+        [OrderCategory(13)]
         [AttributeDisplayName("DisplayName_Esign")]
         [AttributeCategory("Category_Configuration")]
         [AttributeDescription("Description_Esign")]

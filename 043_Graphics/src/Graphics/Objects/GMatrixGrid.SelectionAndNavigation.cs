@@ -26,22 +26,22 @@ namespace Graphics.Objects
                 if (dataGrid.SelectedCells.Count > 0)
                 {
                     DataGridCellInfo val = dataGrid.SelectedCells[0];
-                    int rowIndex = 0;
-                    int columnIndex = dataGrid.Columns.IndexOf(val.Column);
+                    int cellRow = 0;
+                    int cellColumn = dataGrid.Columns.IndexOf(val.Column);
                     val = dataGrid.SelectedCells[0];
                     // The row number comes from the item's Title. If the item is not a CellHelper
                     // or the Title does not parse, row 0 is used.
                     if (val.Item is CellHelper)
                     {
                         val = dataGrid.SelectedCells[0];
-                        int.TryParse(((CellHelper)val.Item).Title, out rowIndex);
+                        int.TryParse(((CellHelper)val.Item).Title, out cellRow);
                     }
                     // The index expressions are written before the value, so the row and column
                     // are already in place when the value expression changes.
                     UpdateIndexExpressions();
                     // The value is read from the cell's displayed text, so it matches what the
                     // operator sees, decimals included.
-                    DataGridCell cell = GetCell(rowIndex, columnIndex);
+                    DataGridCell cell = GetCell(cellRow, cellColumn);
                     if (cell != null && cell.Content is TextBlock)
                     {
                         selectedValue.Expression = (cell.Content as TextBlock).Text;

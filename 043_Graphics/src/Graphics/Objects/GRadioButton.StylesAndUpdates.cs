@@ -209,7 +209,7 @@ namespace Graphics.Objects {
                // At runtime, property changes may come from other threads, so they are sent to the
                // UI dispatcher. In the designer they run at once.
                if (RuntimeConfiguration.Program.IsRuntime) {
-                    ((System.Windows.Threading.Dispatcher)DispatcherObject)?.BeginInvoke((() => this.PropertyChangedAction(obj, e)));
+                    ((System.Windows.Threading.Dispatcher)DispatcherObject)?.BeginInvoke(() => this.PropertyChangedAction(obj, e));
                } else {
                     this.PropertyChangedAction(obj, e);
                }

@@ -181,7 +181,7 @@ namespace Graphics.Objects
             // recolour uses live data rather than the configured brush.
             string s = this.fillBrush.SelectedBrush.ToString();
             if (this.IsSubscribed && this.fillBrush.IsDynamic)
-                s = (this.fillBrush.ConvertToBrush(true)).ToString();
+                s = this.fillBrush.ConvertToBrush(true).ToString();
             // The flip attribute is merged before recolouring, so the recoloured element keeps the
             // flip.
             MergeAttribute(this.GetFlipAttribute(), xelement);

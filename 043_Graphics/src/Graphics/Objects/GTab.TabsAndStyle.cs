@@ -162,7 +162,7 @@ namespace Graphics.Objects
 
             key = "TabItem" + key;
 
-            Brush brush = (backgroundHeaderBrush.IsDynamic ? backgroundHeaderBrush.ConvertToBrush(true) : backgroundHeaderBrush.SelectedBrush);
+            Brush brush = backgroundHeaderBrush.IsDynamic ? backgroundHeaderBrush.ConvertToBrush(true) : backgroundHeaderBrush.SelectedBrush;
 
             Style res = new Style(typeof(TabItem), GetObjectStyle(key));
 

@@ -115,13 +115,13 @@ namespace Graphics.Objects {
             // recomputes its scales.
             trendDefinitions.ShowMultipleScales = false;
             suiteTrend.trendObject.ShowMultipleScales = false;
-            ( suiteTrend.trendObject.Plotter ).Viewport.UpdateMultipleScales();
+            suiteTrend.trendObject.Plotter.Viewport.UpdateMultipleScales();
         }
 
         public void ShowMultipleScales() {
             trendDefinitions.ShowMultipleScales = true;
             suiteTrend.trendObject.ShowMultipleScales = true;
-            ( suiteTrend.trendObject.Plotter ).Viewport.UpdateMultipleScales();
+            suiteTrend.trendObject.Plotter.Viewport.UpdateMultipleScales();
         }
 
         public double GetCursorValue( string tagName ) {

@@ -54,7 +54,7 @@ namespace Graphics.Objects
 						ReleaseCode(child);
 			}
 					
-			// The cast yields a delegate equal to the one registered, so unregistering matches it.
+			// The method-group conversion yields a delegate equal to the one registered, so unregistering matches it.
 			obj.UnregisterGetObjectStyle(Gobj_GetObjectStyleEvent); 
 		}
 

@@ -28,7 +28,7 @@ namespace Graphics.Objects
 
 					// Only the first entry of the sub-descriptor set is read; since all items are
 					// equal here, any one of them supplies the value.
-					var an = (SubPropertyDescriptors[item.Key]).ElementAt(0);
+					var an = SubPropertyDescriptors[item.Key].ElementAt(0);
 
 					var cpro = an.Value.GetValue(an.Key) as ICommonProperty;
 

@@ -96,7 +96,7 @@ namespace Graphics.Objects
                     parentName = (TagManager.FormatName((parent as TagManager).AtomicName).Substring(1) + ".").ToUpper();
                     // Climbs while the next parent still has a type, prefixing each name, so the
                     // result reads outermost first, e.g. "A.B.".
-                    while (parent != null && parent.GetParent() != null && !string.IsNullOrEmpty((parent.GetParent()).StringType))
+                    while (parent != null && parent.GetParent() != null && !string.IsNullOrEmpty(parent.GetParent().StringType))
                     {
                         parent = parent.GetParent();
                         parentName = ((TagManager.FormatName((parent as TagManager).AtomicName).Substring(1) + ".").ToUpper() + parentName).ToUpper();

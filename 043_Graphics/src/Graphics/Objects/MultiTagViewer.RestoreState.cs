@@ -198,7 +198,7 @@ namespace Graphics.Objects
 						}
 					}
 				}
-				((hotgrab)).Dispose();
+				hotgrab.Dispose();
 				hotgrab = null;
 			}
 			else

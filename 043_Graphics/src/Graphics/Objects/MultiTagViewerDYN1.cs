@@ -80,30 +80,30 @@ namespace Graphics.Objects
 
             if (field.GraphicObject is GItemButton)
             {
-                AttachButtonHandlers(field, (ContentPresenter)(cell).Content);
+                AttachButtonHandlers(field, (ContentPresenter)cell.Content);
                 return;
             }
 
             if (field.GraphicObject is GItemImage)
             {
-                AttachCellHandlers(field, (ContentPresenter)(cell).Content);
+                AttachCellHandlers(field, (ContentPresenter)cell.Content);
                 return;
             }
 
             if (field.GraphicObject is GItemComboBox)
             {
-                SetHookObjects(field, (ContentPresenter)(cell).Content);
+                SetHookObjects(field, (ContentPresenter)cell.Content);
                 return;
             }
 
             if (field.GraphicObject is GItemCheckBox)
             {
-                AttachEditorHandlers(field, (ContentPresenter)(cell).Content);
+                AttachEditorHandlers(field, (ContentPresenter)cell.Content);
                 return;
             }
 
             // Fields of any other graphic type fall through to the general editor handlers.
-            AttachEditorHandlers2(field, (ContentPresenter)(cell).Content);
+            AttachEditorHandlers2(field, (ContentPresenter)cell.Content);
         }
 
         private void RefreshAllColumns()
@@ -145,31 +145,31 @@ namespace Graphics.Objects
 
             if (field.GraphicObject is GItemButton)
             {
-                DetachButtonHandlers(field, (ContentPresenter)(cell).Content);
+                DetachButtonHandlers(field, (ContentPresenter)cell.Content);
                 return;
             }
 
             if (field.GraphicObject is GItemImage)
             {
-                DetachCellHandlers(field, (ContentPresenter)(cell).Content);
+                DetachCellHandlers(field, (ContentPresenter)cell.Content);
                 return;
             }
 
             if (field.GraphicObject is GItemComboBox)
             {
-                UnhookObjects(field, (ContentPresenter)(cell).Content);
+                UnhookObjects(field, (ContentPresenter)cell.Content);
                 return;
             }
 
             if (field.GraphicObject is GItemCheckBox)
             {
-                DetachEditorHandlers(field, (ContentPresenter)(cell).Content);
+                DetachEditorHandlers(field, (ContentPresenter)cell.Content);
                 return;
             }
 
             // This must match the type dispatch in ApplyItemToCell, so that each cell loses the
             // same kind of handlers it was given.
-            DetachEditorHandlers2(field, (ContentPresenter)(cell).Content);
+            DetachEditorHandlers2(field, (ContentPresenter)cell.Content);
         }
 
         private void RebuildColumns()

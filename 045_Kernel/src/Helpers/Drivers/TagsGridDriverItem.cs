@@ -32,7 +32,7 @@ namespace Kernel.Helpers.Drivers
         {
             this._tag = tagName;
             // Only the Item part of the parsed URI is kept.
-            this._item = (new CommURI(commURI)).Item;
+            this._item = new CommURI(commURI).Item;
         }
 
         public string Tag
@@ -340,6 +340,6 @@ namespace Kernel.Helpers.Drivers
         /// <summary>
         /// True when the Item parsed from the tag's communication URI differs from this row's Item.
         /// </summary>
-        public bool hasChangeConfig(ITag tag) => !(new CommURI(tag.Comm.ValueString)).Item.Equals(this.Item);
+        public bool hasChangeConfig(ITag tag) => !new CommURI(tag.Comm.ValueString).Item.Equals(this.Item);
     }
 }

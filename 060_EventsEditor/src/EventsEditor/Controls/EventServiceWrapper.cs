@@ -43,7 +43,7 @@ namespace EventsEditor.Controls
                 if (string.Compare(value ?? string.Empty, EventServiceTrigger) == 0)
                     return;
                 SetChanging("ServiceTrigger");
-                (((IEvent)m_Event)).Service = (((value)));(((IEvent)m_Event)).TriggerAction = (EventServiceTrigger);SetChanged("EventActionTxtBlck");SetChanged("EventServiceTrigger");
+                (((IEvent)m_Event)).Service = value;(((IEvent)m_Event)).TriggerAction = (EventServiceTrigger);SetChanged("EventActionTxtBlck");SetChanged("EventServiceTrigger");
             }
         }
 
@@ -111,7 +111,7 @@ namespace EventsEditor.Controls
         }
         private void SetChanged(string name)
         {
-            // A current removed on another thread between the check and the call can still be
+            // A handler removed on another thread between the check and the call can still be
             // invoked once.
             if (mPropertyChanged != null)
                 mPropertyChanged(this, new PropertyChangedEventArgs(name));

@@ -81,8 +81,8 @@ namespace EventsEditor.Controls
 
             _itemAllocator = new ItemAllocator<IEvent>(data);
 
-            // Type and action values are read from the given event, which must implement both
-            // IEvent and ITypeString or the cast throws.
+            // Type and action values are read from the given event, which must implement IEvent
+            // or the cast throws.
             EventType = ((IEvent)data).StringType;
             EventActionType = ((IEvent)data).ActionType;
             EventActionTypeIndex = ((IEvent)data).ActionTypeIndex;

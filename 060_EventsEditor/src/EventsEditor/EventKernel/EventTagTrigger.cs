@@ -57,8 +57,6 @@ namespace EventsEditor.EventKernel
                 // Member Delete
                 m_TagTrigger = null;
 
-                // The expression is cast to IDisposable without a type check, so any ILogicalExpr
-                // assigned here must implement IDisposable or Dispose throws.
                 if (m_TagTriggerExpression != null)
                 {
                     m_TagTriggerExpression.Dispose();

@@ -140,9 +140,8 @@ namespace ReportEditor.Util
                         img.Source = bmpImage;
                         img.Stretch = System.Windows.Media.Stretch.Uniform;
 
-                        // Both sizes are cast to GValidatedPropEditDouble and read through
-                        // Value.Value, so a different property type or an empty value throws and
-                        // ends in InvalidDataException.
+                        // Both sizes are read through Value.Value, so an empty value throws and ends
+                        // in InvalidDataException.
                         img.Width = iChart.Size.Width.Value.Value;
                         img.Height = iChart.Size.Height.Value.Value;
 

@@ -425,7 +425,7 @@ namespace TagsEditor.PropertyObjects
 
             if (tagObject is TagManager)
             {
-                item = new TagViewModel(((ITypeString)tagObject).AtomicName, parent, ((tagObject as TagManager)).StringType);
+                item = new TagViewModel(((ITypeString)tagObject).AtomicName, parent, (tagObject as TagManager).StringType);
                 item.ItemType = EnumTagViewModelType.DataType;
                 if (((TagManager)tagObject).Tags.Count > 0)
                 {

@@ -43,7 +43,7 @@ namespace TagsEditor.PropertyObjects
             // alarm as on. Otherwise it keeps the default of a new PropBool.
             if (this._tag.IsDeviationAlarmEnabled)
             {
-                this._isDeviationEnabled.Value = (this.GetDeviationAlarm()).IsEnabled.ValueBool;
+                this._isDeviationEnabled.Value = this.GetDeviationAlarm().IsEnabled.ValueBool;
             }
             InitializeProperties();
             this._isDeviationEnabled.PropertyChanged += HandlePropertyChanged;
@@ -104,12 +104,12 @@ namespace TagsEditor.PropertyObjects
             if (_deviationPriority == null)
             {
                 _deviationPriority = new PropEditIntEnabled();
-                if (GetDeviationAlarm() != null && (GetDeviationAlarm()).Priority != null)
+                if (GetDeviationAlarm() != null && GetDeviationAlarm().Priority != null)
                 {
                     ((PropEditInt)_deviationPriority).Value = ((IAlarm)GetDeviationAlarm()).Priority.ValueInt;
                 }
             }
-            else if (GetDeviationAlarm() != null && (GetDeviationAlarm()).Priority != null)
+            else if (GetDeviationAlarm() != null && GetDeviationAlarm().Priority != null)
             {
                 ((IAlarm)GetDeviationAlarm()).Priority.ValueInt = ((PropEditInt)_deviationPriority).Value;
             }
@@ -119,7 +119,7 @@ namespace TagsEditor.PropertyObjects
                 // Reserved words are allowed in the alarm message text. The else branch sets the
                 // flag again for a message editor that was assigned from outside.
                 _deviationMessage = new PropEditEnabled() { AcceptReservedWords = true };
-                if (GetDeviationAlarm() != null && (GetDeviationAlarm()).Message != null)
+                if (GetDeviationAlarm() != null && GetDeviationAlarm().Message != null)
                 {
                     ((PropEdit)_deviationMessage).Text = ((IAlarm)GetDeviationAlarm()).Message.ValueString;
                 }
@@ -127,7 +127,7 @@ namespace TagsEditor.PropertyObjects
             else
             {
                 _deviationMessage.AcceptReservedWords = true;
-                if (GetDeviationAlarm() != null && (GetDeviationAlarm()).Message != null)
+                if (GetDeviationAlarm() != null && GetDeviationAlarm().Message != null)
                 {
                     ((IAlarm)GetDeviationAlarm()).Message.ValueString = ((PropEdit)_deviationMessage).Text;
                 }
@@ -144,8 +144,8 @@ namespace TagsEditor.PropertyObjects
             {
                 GetDeviationAlarm().Variance.RegisterOnChanging(HandlePropertyChangingAlarm);
                 GetDeviationAlarm().TimeToLevelUp.RegisterOnChanging(HandlePropertyChangingAlarm);
-                (GetDeviationAlarm()).IsEnabled.RegisterOnChanging(HandlePropertyChangingAlarm);
-                (GetDeviationAlarm()).RegisterOnChanged(HandlePropertyAlarmChanged);
+                GetDeviationAlarm().IsEnabled.RegisterOnChanging(HandlePropertyChangingAlarm);
+                GetDeviationAlarm().RegisterOnChanged(HandlePropertyAlarmChanged);
             }
 
             // Every editor field is enabled or disabled as a group to match the checkbox, so none
@@ -198,7 +198,7 @@ namespace TagsEditor.PropertyObjects
                 // setter then updates only the editor side.
                 if (this.GetDeviationAlarm() != null)
                 {
-                    (this.GetDeviationAlarm()).IsEnabled.ValueBool = value.Value;
+                    this.GetDeviationAlarm().IsEnabled.ValueBool = value.Value;
                 }
                 this.SetChanged(nameof(IsDeviationEnabled));
             }
@@ -437,7 +437,7 @@ namespace TagsEditor.PropertyObjects
         /// </summary>
         private bool HandlePropertyChangingAlarm(ITagProperty property, int index, object value)
         {
-            if (property == (this.GetDeviationAlarm()).IsEnabled)
+            if (property == this.GetDeviationAlarm().IsEnabled)
             {
                 this._isDeviationEnabled.Value = Convert.ToBoolean(value);
                 return true;
@@ -676,7 +676,7 @@ namespace TagsEditor.PropertyObjects
             return this.GetType().GetProperties().Where<PropertyInfo>(
                 (oProperty =>
                     oProperty.PropertyType.Equals(typeof(IPropertyEnabled))
-                    || oProperty.PropertyType.GetInterfaces().Contains(typeof(IPropertyEnabled)))).Select<PropertyInfo, string>((oProperty => oProperty.Name)).ToList<string>();
+                    || oProperty.PropertyType.GetInterfaces().Contains(typeof(IPropertyEnabled)))).Select<PropertyInfo, string>(oProperty => oProperty.Name).ToList<string>();
         }
 
         /// <summary>
@@ -689,7 +689,7 @@ namespace TagsEditor.PropertyObjects
             // IsDeviationEnabled, must exist, or an empty name is returned.
             if ((boolPropertyNames = this.GetType().GetProperties().Where<PropertyInfo>(
                     (oProperty => oProperty.PropertyType == typeof(PropBool)))
-                .Select<PropertyInfo, string>((oField => oField.Name)).ToList<string>())
+                .Select<PropertyInfo, string>(oField => oField.Name).ToList<string>())
                 .Count != 1)
                 return "";
             return boolPropertyNames[0];
@@ -815,10 +815,10 @@ namespace TagsEditor.PropertyObjects
                 // resolve the alarm. If the flag is already off, no unregistering happens here.
                 if (GetDeviationAlarm() != null)
                 {
-                    (GetDeviationAlarm()).UnregisterOnChanged(HandlePropertyAlarmChanged);
+                    GetDeviationAlarm().UnregisterOnChanged(HandlePropertyAlarmChanged);
                     GetDeviationAlarm().Variance.UnregisterOnChanging(HandlePropertyChangingAlarm);
                     GetDeviationAlarm().TimeToLevelUp.UnregisterOnChanging(HandlePropertyChangingAlarm);
-                    (GetDeviationAlarm()).IsEnabled.UnregisterOnChanging(HandlePropertyChangingAlarm);
+                    GetDeviationAlarm().IsEnabled.UnregisterOnChanging(HandlePropertyChangingAlarm);
                 }
                 _isDeviationEnabled.Dispose();
                 _isDeviationEnabled = null;

@@ -206,12 +206,12 @@ namespace TagsEditor.PropertyObjects
 			if ((oValue is int))
 			{
 				m_InitialValue = new ValidatedPropEditInt();
-				(((ValidatedPropEditInt)m_InitialValue)).Value = (int)oValue;
+				((ValidatedPropEditInt)m_InitialValue).Value = (int)oValue;
 			}
 			else if ((oValue is double))
 			{
 				m_InitialValue = new ValidatedPropEditDouble();
-				(((ValidatedPropEditDouble)m_InitialValue)).Value = (double?)oValue;
+				((ValidatedPropEditDouble)m_InitialValue).Value = (double?)oValue;
 			}
 			else if ((oValue is DateTime))
 			{
@@ -383,13 +383,13 @@ namespace TagsEditor.PropertyObjects
 				}
 				else if (sender is ValidatedPropEditInt)
 				{
-					m_Tag.InitialValue.ValueInt = (((ValidatedPropEditInt)m_InitialValue)).Value;
+					m_Tag.InitialValue.ValueInt = ((ValidatedPropEditInt)m_InitialValue).Value;
 				}
 				else if (sender is ValidatedPropEditDouble)
 				{
 					// Value is a double?, so an empty double editor throws
 					// InvalidOperationException here.
-					m_Tag.InitialValue.ValueReal = (((ValidatedPropEditDouble)m_InitialValue)).Value.Value;
+					m_Tag.InitialValue.ValueReal = ((ValidatedPropEditDouble)m_InitialValue).Value.Value;
 				}
 			}
 			else if (sender == m_Description)
@@ -595,17 +595,17 @@ namespace TagsEditor.PropertyObjects
 				{
 					((PropBool)m_InitialValue).Value = (bool)newValue;
 				}
-				else if ((m_InitialValue is ValidatedPropEditDouble) && newValue is double && (((ValidatedPropEditDouble)m_InitialValue)).Value != (double)newValue)
+				else if ((m_InitialValue is ValidatedPropEditDouble) && newValue is double && ((ValidatedPropEditDouble)m_InitialValue).Value != (double)newValue)
 				{
-                    (((ValidatedPropEditDouble)m_InitialValue)).Value = (double?)newValue;
+                    ((ValidatedPropEditDouble)m_InitialValue).Value = (double?)newValue;
 				}
 				else if ((m_InitialValue is ValidatedPropEditInt) && newValue is int)
 				{
 					// Assigning only when the value differs avoids raising a grid PropertyChanged
 					// that would write the same value back into the tag.
-					if ((((ValidatedPropEditInt)m_InitialValue)).Value != (int)newValue)
+					if (((ValidatedPropEditInt)m_InitialValue).Value != (int)newValue)
 					{
-						(((ValidatedPropEditInt)m_InitialValue)).Value = (int)newValue;
+						((ValidatedPropEditInt)m_InitialValue).Value = (int)newValue;
 					}					
 				}
 

@@ -75,9 +75,9 @@ namespace App.Designer.Thumbs
             ((AbstractGObject)GraphicObject).RegisterEvents();
             // Undo/redo is recorded only when the owner's data context is a GView; otherwise the
             // edit is not recorded.
-            if ((OwnerElement.DataContext is GView))
+            if (OwnerElement.DataContext is GView)
             {
-                ((GView)(OwnerElement).DataContext).BeginCompoundDo();
+                ((GView)OwnerElement.DataContext).BeginCompoundDo();
 
                 // The order of these entries is the layout passed to CreateThumbUndoRedo: point
                 // index, bound position, saved location, pending translate.
@@ -94,7 +94,7 @@ namespace App.Designer.Thumbs
                 CreatePointUndoRedo();
                 ApplyUndoRedo();
 
-                ((GView)(OwnerElement).DataContext).EndCompoundDo();
+                ((GView)OwnerElement.DataContext).EndCompoundDo();
             }
 
             ((AbstractGObject)GraphicObject).Location.Top.InUndoRedo = false;
@@ -126,8 +126,8 @@ namespace App.Designer.Thumbs
             // context is a GView.
             if (GraphicObject is GLine && OwnerElement.DataContext is GView)
             {
-                ((GView)(OwnerElement).DataContext).Sizing = false;
-                ((GView)(OwnerElement).DataContext).Moving = false;
+                ((GView)OwnerElement.DataContext).Sizing = false;
+                ((GView)OwnerElement.DataContext).Moving = false;
             }
         }
         //--------------------------------------------------------------------
@@ -155,9 +155,9 @@ namespace App.Designer.Thumbs
 
             // Clamp the horizontal step so the point stays between -ActualWidth and 2 *
             // ActualWidth; e.g. width 500, X 950, a 80 gives a = 50 and the point stops at 1000.
-            if ((((TranslateTransform)ExtraData).X + a > canvas.ActualWidth * 2))
+            if (((TranslateTransform)ExtraData).X + a > canvas.ActualWidth * 2)
                 a = (canvas.ActualWidth) * 2 - ((TranslateTransform)ExtraData).X;
-            else if ((((TranslateTransform)ExtraData).X + a < -canvas.ActualWidth))
+            else if (((TranslateTransform)ExtraData).X + a < -canvas.ActualWidth)
                 a = -canvas.ActualWidth - ((TranslateTransform)ExtraData).X;
 
             // Vertical counterpart of the clamp above, using the canvas height.
@@ -219,9 +219,9 @@ namespace App.Designer.Thumbs
             {
                 // With a TransformGroup, the first child is expected to be the rotation and the
                 // second the translation; a child of another type gives null.
-                backgroundBrush = ((TransformGroup)(OwnerElement).RenderTransform).Children[0] as RotateTransform;
+                backgroundBrush = ((TransformGroup)OwnerElement.RenderTransform).Children[0] as RotateTransform;
 
-                ShapeTranslate = ((TransformGroup)(OwnerElement).RenderTransform).Children[1] as TranslateTransform;
+                ShapeTranslate = ((TransformGroup)OwnerElement.RenderTransform).Children[1] as TranslateTransform;
                 // A clone keeps the starting translation unchanged while the live transform moves.
                 PendingValue = ((TranslateTransform)ShapeTranslate).Clone();
             }

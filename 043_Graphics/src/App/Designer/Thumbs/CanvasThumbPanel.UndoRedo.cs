@@ -46,16 +46,16 @@ namespace App.Designer.Thumbs
 
                 if (StateStack[StateStack.Count - 1].SavedLocationValue != null)
                 {
-                    (StateStack[StateStack.Count - 1].SavedLocationValue).DisplayTopTag.InUndoRedo = true;
-                    (StateStack[StateStack.Count - 1].SavedLocationValue).DisplayLeftTag.InUndoRedo = true;
+                    StateStack[StateStack.Count - 1].SavedLocationValue.DisplayTopTag.InUndoRedo = true;
+                    StateStack[StateStack.Count - 1].SavedLocationValue.DisplayLeftTag.InUndoRedo = true;
                 }
 
                 StateStack[StateStack.Count - 1].SavedSizeValue = b.Size;
 
                 if (StateStack[StateStack.Count - 1].SavedSizeValue != null)
                 {
-                    (StateStack[StateStack.Count - 1].SavedSizeValue).DisplayWidthTag.InUndoRedo = true;
-                    (StateStack[StateStack.Count - 1].SavedSizeValue).DisplayHeightTag.InUndoRedo = true;
+                    StateStack[StateStack.Count - 1].SavedSizeValue.DisplayWidthTag.InUndoRedo = true;
+                    StateStack[StateStack.Count - 1].SavedSizeValue.DisplayHeightTag.InUndoRedo = true;
                 }
 
                 StateStack[StateStack.Count - 1].SavedLocation = b.Location.Clone() as GLocation;

@@ -178,7 +178,7 @@ namespace App.Designer.Thumbs
             (GraphicObject as AbstractGObject).Location.Left.InUndoRedo = true;
             (GraphicObject as AbstractGObject).Size.Width.InUndoRedo = true;
             (GraphicObject as AbstractGObject).Size.Height.InUndoRedo = true;
-            ((GView)(OwnerElement).DataContext).BeginCompoundDo();
+            ((GView)OwnerElement.DataContext).BeginCompoundDo();
             // The undo entry must be taken before RemovePoint, because it reads the vertex at
             // PointIndex and that index is no longer valid once the point is gone.
             RecordThumbUndo();
@@ -188,7 +188,7 @@ namespace App.Designer.Thumbs
             // the range checks elsewhere skip it.
             PointIndex = -1;
             GetOwnerObject().MoveMarkers();
-            ((GView)(OwnerElement).DataContext).EndCompoundDo();
+            ((GView)OwnerElement.DataContext).EndCompoundDo();
             CalculateThumb();
             (GetOwnerObject() as AbstractGObjectWithActionRotatable).UpdateTranslateOffset();
             (GetOwnerObject() as AbstractGObjectWithPoints).UpdateLocationAndSize(this.CurrentLeft, this.CurrentTop, true);

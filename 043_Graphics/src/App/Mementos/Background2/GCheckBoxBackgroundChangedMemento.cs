@@ -53,9 +53,9 @@ namespace App.Mementos.Background2
             // The reverse step copies the index and name of this step so that it resolves to the
             // same target.
             if (String.IsNullOrEmpty(name))
-                memento = new BackgroundMemento(index, (value.Clone() as GPropBrush));
+                memento = new BackgroundMemento(index, value.Clone() as GPropBrush);
             else
-                memento = new BackgroundMemento(index, name, (value.Clone() as GPropBrush));
+                memento = new BackgroundMemento(index, name, value.Clone() as GPropBrush);
             // InUndoRedo is raised only while the old value is written and is lowered straight
             // after.
             value.InUndoRedo = true;
@@ -97,9 +97,9 @@ namespace App.Mementos.Foreground
             GPropBrush value = ((GCheckBox)graphicObject).Foreground;
             IMemento<List<object>> memento;
             if (String.IsNullOrEmpty(name))
-                memento = new ForegroundMemento(index, (value.Clone() as GPropBrush));
+                memento = new ForegroundMemento(index, value.Clone() as GPropBrush);
             else
-                memento = new ForegroundMemento(index, name, (value.Clone() as GPropBrush));
+                memento = new ForegroundMemento(index, name, value.Clone() as GPropBrush);
             value.InUndoRedo = true;
             value.SetValue(oldvalue, "");
             value.InUndoRedo = false;
@@ -139,9 +139,9 @@ namespace App.Mementos.SelectionBorder
             GPropBrush value = ((GCheckBox)graphicObject).SelectionBorder;
             IMemento<List<object>> memento;
             if (String.IsNullOrEmpty(name))
-                memento = new SelectionBorderMemento(index, (value.Clone() as GPropBrush));
+                memento = new SelectionBorderMemento(index, value.Clone() as GPropBrush);
             else
-                memento = new SelectionBorderMemento(index, name, (value.Clone() as GPropBrush));
+                memento = new SelectionBorderMemento(index, name, value.Clone() as GPropBrush);
             value.InUndoRedo = true;
             value.SetValue(oldvalue, "");
             value.InUndoRedo = false;
@@ -303,9 +303,9 @@ namespace App.Mementos.TextForeground
             GPropBrush value = ((GTextBox)graphicObject).Foreground;
             IMemento<List<object>> memento;
             if (String.IsNullOrEmpty(name as string))
-                memento = new TextForegroundMemento(index, (value.Clone() as GPropBrush));
+                memento = new TextForegroundMemento(index, value.Clone() as GPropBrush);
             else
-                memento = new TextForegroundMemento(index, name as string, (value.Clone() as GPropBrush));
+                memento = new TextForegroundMemento(index, name as string, value.Clone() as GPropBrush);
             value.InUndoRedo = true;
             value.SetValue(oldvalue, "");
             value.InUndoRedo = false;

@@ -356,11 +356,10 @@ namespace Graphics.Objects.ChartObjects
             if (xChart.Series.Count <= indexSerie)
                 return;
 
-            // LegendItems must be an ObservableCollection<object>, or this cast throws.
-            if ((xChart.Series[indexSerie].LegendItems).Count <= indexItem)
+            if (xChart.Series[indexSerie].LegendItems.Count <= indexItem)
                 return;
 
-            LegendItem legendItem = (xChart.Series[indexSerie].LegendItems)[indexItem] as LegendItem;
+            LegendItem legendItem = xChart.Series[indexSerie].LegendItems[indexItem] as LegendItem;
 
             if (tag.Type.Equals(EnumTagType.Float))
             {

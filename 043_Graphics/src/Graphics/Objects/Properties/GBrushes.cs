@@ -199,8 +199,8 @@ namespace Graphics.Objects.Properties
                     combined =
                     (PropertyChangedEventHandler)System.Delegate.Combine(original, value);
                 }
-                while (System.Threading.Interlocked.CompareExchange(
-                ref propertyChanged, combined, original) != original);
+                while ((object)System.Threading.Interlocked.CompareExchange(
+                ref propertyChanged, combined, original) != (object)original);
             }
             remove
             {
@@ -214,8 +214,8 @@ namespace Graphics.Objects.Properties
                     combined =
                     (PropertyChangedEventHandler)System.Delegate.Remove(original, value);
                 }
-                while (System.Threading.Interlocked.CompareExchange(
-                ref propertyChanged, combined, original) != original);
+                while ((object)System.Threading.Interlocked.CompareExchange(
+                ref propertyChanged, combined, original) != (object)original);
             }
         }
         protected void SetChanged(string name)

@@ -554,7 +554,7 @@ namespace Graphics.Objects.Properties
             }
             else
             {
-                style = (new FontStyleConverter()).ConvertToString(ctr.FontStyle);
+                style = new FontStyleConverter().ConvertToString(ctr.FontStyle);
             }
             if (weight > 0)
             {
@@ -646,7 +646,7 @@ namespace Graphics.Objects.Properties
             }
             else
             {
-                style = (new FontStyleConverter()).ConvertToString(ctr.FontStyle);
+                style = new FontStyleConverter().ConvertToString(ctr.FontStyle);
             }
 
             if (weight > 0)

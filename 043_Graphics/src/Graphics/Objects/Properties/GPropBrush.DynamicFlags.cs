@@ -1,5 +1,3 @@
-using Kernel.Tag;
-
 namespace Graphics.Objects.Properties
 {
     public partial class GPropBrush

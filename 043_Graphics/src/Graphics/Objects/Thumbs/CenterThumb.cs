@@ -112,7 +112,7 @@ public class CenterThumb:Thumb
    // Opens a compound undo step only if none is open. It is closed in DragCompleted only when one
    // is open.
    if(((FrameworkElement)contentControl).DataContext is GView && !((GView)((FrameworkElement)contentControl).DataContext).IsCompoundindDo)
-    ((GView)(contentControl).DataContext).BeginCompoundDo();
+    ((GView)contentControl.DataContext).BeginCompoundDo();
 
    CaTmp=Component.Clone() as AbstractGObjectWithActionRotatable;
 
@@ -314,7 +314,7 @@ public class CenterThumb:Thumb
     {
      if(contentControl.DataContext is GView)
       {
-       GView view=(GView)(contentControl).DataContext;
+       GView view=(GView)contentControl.DataContext;
 
        List<object> ls=new ();
        ls.Add(cenTmp);

@@ -147,8 +147,8 @@ namespace Graphics.Objects.Thumbs {
                 // 12.6 give 43.
                 this.rotatableObject.GAngle.DoubleAngle = initialAngle + Math.Round(angle, 0);
 
-                this.rotateTransform.Angle = ((AbstractGObjectWithActionRotatable)(this.designerItem).Tag).GAngle.DoubleAngle;
-                ((AbstractGObjectWithActionRotatable)(this.designerItem).Tag).GAngle.DisplayAngle.InUndoRedo = false;
+                this.rotateTransform.Angle = ((AbstractGObjectWithActionRotatable)this.designerItem.Tag).GAngle.DoubleAngle;
+                ((AbstractGObjectWithActionRotatable)this.designerItem.Tag).GAngle.DisplayAngle.InUndoRedo = false;
                 ((AbstractGObjectWithActionRotatable)(this.designerItem).Tag).SetChanged("DoubleAngle");
                 this.designerItem.InvalidateMeasure();
 
@@ -163,7 +163,7 @@ namespace Graphics.Objects.Thumbs {
             // The undo entry stores the angle from before the drag so undo returns the object to
             // it.
             if (this.designerItem.DataContext is GView) {
-                ((GView)(this.designerItem).DataContext).CreateThumbUndoRedo(
+                ((GView)this.designerItem.DataContext).CreateThumbUndoRedo(
                     this.rotatableObject, new List<object>() { this.initialAngle }, this);
             }
 

@@ -1,6 +1,3 @@
-using Graphics;
-using Microsoft.Research.DynamicDataDisplay;
-
 namespace Graphics.Objects.Trend
 {
     public partial class Pena

@@ -1,20 +1,14 @@
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Media;
-using ScottPlot;
-using ScottPlot.Plottables;
-using Timer = System.Threading.Timer;
 
 namespace Graphics.Objects.Trend
 {
     /// <summary>
-    /// Other names the pieces of the trend use for its fields, and the state Add_Click hands to
-    /// the dispatcher.
+    /// The toolbar flag, and the state Add_Click hands to the dispatcher.
     /// </summary>
     public partial class TrendScottPlotObject
     {
-
         /// <summary>
         /// Backing field of ShowToolbar.
         /// </summary>

@@ -131,7 +131,7 @@ namespace Graphics.Objects.ViewModel
       _alarmTypeIndex = iAlarmType;
 
       if (OriginalMessage != null) {
-        _message = (ITagProperty)(OriginalMessage).Clone();
+        _message = (ITagProperty)OriginalMessage.Clone();
       }
 
       Initialize(handler, alarmDates);

@@ -103,7 +103,7 @@ namespace TagsEditor.Controls.TagsList
                       if (mView != null)
                       {
                             mView.SetSelectedItem(this, false);
-                            mView.PushTagNameMemento((mView.TagList.SelectedItem));
+                            mView.PushTagNameMemento(mView.TagList.SelectedItem);
                             mView.Document.IsDirty = true;
                       }
 
@@ -125,7 +125,7 @@ namespace TagsEditor.Controls.TagsList
                 if (mView != null)
                 {
                       mView.SetSelectedItem(this, false);
-                      mView.PushTagNameMemento((mView.TagList.SelectedItem));
+                      mView.PushTagNameMemento(mView.TagList.SelectedItem);
                       mView.Document.IsDirty = true;
                       mView.CheckTagErrorsName(Name);
                 }
@@ -193,7 +193,7 @@ namespace TagsEditor.Controls.TagsList
                        if (mView != null)
                        {
                             mView.SetSelectedItem(this, false);
-                            mView.PushTagDimensionMemento((mView.TagList.SelectedItem));
+                            mView.PushTagDimensionMemento(mView.TagList.SelectedItem);
                             mView.Document.IsDirty = true;
 	                    ReAllocTagDimension(value);
                             mView.SetSelectedProperty(this, true);
@@ -285,7 +285,7 @@ namespace TagsEditor.Controls.TagsList
                 if (mView != null)
                 {
                     mView.SetSelectedItem(this, false);
-                    mView.PushTagSize1Memento((mView.TagList.SelectedItem));
+                    mView.PushTagSize1Memento(mView.TagList.SelectedItem);
                     mView.Document.IsDirty = true;
                 }
 
@@ -357,7 +357,7 @@ namespace TagsEditor.Controls.TagsList
                 if (mView != null)
                 {
                     mView.SetSelectedItem(this, false);
-                    mView.PushTagSize2Memento((mView.TagList.SelectedItem));
+                    mView.PushTagSize2Memento(mView.TagList.SelectedItem);
                     mView.Document.IsDirty = true;
                 }
 
@@ -413,7 +413,7 @@ namespace TagsEditor.Controls.TagsList
                 if (mView!=null)
                 {
                     mView.SetSelectedItem(this, false);
-                    mView.PushTagSize3Memento((mView.TagList.SelectedItem));
+                    mView.PushTagSize3Memento(mView.TagList.SelectedItem);
                     mView.Document.IsDirty = true;
                 }
 
@@ -462,7 +462,7 @@ namespace TagsEditor.Controls.TagsList
                     mView.SetSelectedItem(this, false);
                     // Switching between dynamic and fixed is recorded with the dimension memento,
                     // because it reallocates the vector in the same way a rank change does.
-                    mView.PushTagDimensionMemento((mView.TagList.SelectedItem));
+                    mView.PushTagDimensionMemento(mView.TagList.SelectedItem);
                     mView.Document.IsDirty = true;
                 }
                 
@@ -479,8 +479,8 @@ namespace TagsEditor.Controls.TagsList
         {
             get 
             {
-                if(pTag != null) return(pTag).StringType;
-                else if(ectTag != null) return(ectTag).StringType;
+                if(pTag != null) return pTag.StringType;
+                else if(ectTag != null) return ectTag.StringType;
                 else return "";
             }
             set 
