@@ -4,7 +4,8 @@
 #   <dir>/ValroVoGrpcClient.pfx  loaded by Kernel.Helpers.GrpcCertificateHelper (client certificate)
 #   <dir>/RemoteToolsService.pfx, RemoteToolsClient.pfx  the same pair for RemoteToolsService
 # Both are self-signed and carry the name and e-mail that GrpcCertificateHelper checks, under the
-# password the code opens them with. Files already there are kept.
+# password the code opens them with; it accepts a self-signed peer only when it is the file of that
+# name here, so both ends of a connection need the same files. Files already there are kept.
 # Usage: make-certs.sh <dir>   (the build calls it with <install folder>/certs)
 set -euo pipefail
 dir="${1:?usage: make-certs.sh <dir>}"

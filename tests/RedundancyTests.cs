@@ -47,8 +47,10 @@ namespace Tests
 			string install = Directory.CreateTempSubdirectory().FullName;
 			Directory.CreateDirectory(Path.Combine(install, "certs"));
 			File.Copy(Path.Combine(oldInstallPath, "Kernel.dll"), Path.Combine(install, "Kernel.dll"));
-			string pfx = Path.Combine(install, "certs", "ValroVoGrpcClient.pfx");
+			// The listener presents the runtime's server certificate; the client loads its own.
+			string pfx = Path.Combine(install, "certs", "ValroVoGrpcServer.pfx");
 			RemoteToolsTests.WriteCertificate(pfx);
+			RemoteToolsTests.WriteCertificate(Path.Combine(install, "certs", "ValroVoGrpcClient.pfx"));
 			using var certificate = X509CertificateLoader.LoadPkcs12FromFile(pfx, "<certificate-password>");
 			Paths.InstallPath = install;
 

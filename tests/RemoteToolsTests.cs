@@ -3,6 +3,8 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using ConfigSuite.Configuration;
 using Google.Protobuf;
+using Grpc.Core;
+using Grpc.Net.Client;
 using Kernel.Helpers;
 using Kernel.License;
 using Microsoft.Extensions.Hosting;
@@ -45,6 +47,14 @@ namespace Tests
 				Assert.True(connected.Status);
 				Assert.Equal(ConfigSuite.Configuration.Version.JalleTixVersion, connected.RemoteVertsion);
 				Assert.False(target.Connect(new ConnectRequest { User = "editor", Passsword = "wrong" }).Status);
+
+				// A self-signed certificate of the same name and e-mail with another key is not the installed client's: refused.
+				string stranger = Path.Combine(install, "stranger.pfx");
+				WriteCertificate(stranger);
+				var handler = new HttpClientHandler { ServerCertificateCustomValidationCallback = (_, _, _, _) => true };
+				handler.ClientCertificates.Add(X509CertificateLoader.LoadPkcs12FromFile(stranger, "<certificate-password>"));
+				using (var strangerChannel = GrpcChannel.ForAddress($"https://127.0.0.1:{ValroVoPorts.RemoteToolsPort}", new GrpcChannelOptions { HttpHandler = handler }))
+					Assert.Throws<RpcException>(() => new Target.TargetClient(strangerChannel).Connect(new ConnectRequest { User = "editor", Passsword = "secret" }));
 
 				// The editor sends the zipped project in chunks (2-byte length first), then an empty chunk.
 				var zip = new MemoryStream();

@@ -179,13 +179,13 @@ namespace Kernel.Helpers
         private static bool ValidationServerCertificate(object _, object cert, object certChain,
                                                         SslPolicyErrors sslPolicyErrors)
         {
-            return ValidationClientCertificate(cert, certChain, sslPolicyErrors, "GrpcServer");
+            return ValidationClientCertificate(cert, certChain, sslPolicyErrors, "ValroVoGrpcServer");
         }
 
         public static bool ValidationClientCertificate(X509Certificate2 certificate, X509Chain certChain,
                                                        SslPolicyErrors sslErrors)
         {
-            return ValidationClientCertificate(certificate, certChain, sslErrors, "GrpcClient");
+            return ValidationClientCertificate(certificate, certChain, sslErrors, "ValroVoGrpcClient");
         }
 
         private static bool ValidationClientCertificate(object o, object o1, SslPolicyErrors sslErrors, object designation)
@@ -205,7 +205,8 @@ namespace Kernel.Helpers
             if (!certificate.SubjectName.RawData.SequenceEqual(certificate.IssuerName.RawData)) return false;
 
             return certificate.GetNameInfo(X509NameType.SimpleName, false) == "Quamelin"
-                   && certificate.GetNameInfo(X509NameType.EmailName, false) == "info@quamelin.example";
+                   && certificate.GetNameInfo(X509NameType.EmailName, false) == "info@quamelin.example"
+                   && certificate.RawData.SequenceEqual(new X509Certificate2(Paths.AppendInstallPath($"certs{Path.DirectorySeparatorChar}{designation}.pfx"), "<certificate-password>").RawData);
         }
     }
 }
