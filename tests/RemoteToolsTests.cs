@@ -96,5 +96,41 @@ namespace Tests
 				Environment.SetEnvironmentVariable("RemoteTools_Password", null);
 			}
 		}
+
+		[Fact]
+		public async Task CallsAreRefusedUntilARightConnect()
+		{
+			string oldInstallPath = Paths.InstallPath;
+			string install = Directory.CreateTempSubdirectory().FullName;
+			Directory.CreateDirectory(Path.Combine(install, "certs"));
+			WriteCertificate(Path.Combine(install, "certs", "RemoteToolsService.pfx"));
+			WriteCertificate(Path.Combine(install, "certs", "RemoteToolsClient.pfx"));
+			Paths.InstallPath = install;
+			Environment.SetEnvironmentVariable("RemoteTools_User", "operator");
+			Environment.SetEnvironmentVariable("RemoteTools_Password", "secret");
+
+			using var host = RemoteToolsService.Program.CreateHostBuilder(new[] { "--address", "127.0.0.1" }).Build();
+			await host.StartAsync();
+			try
+			{
+				var channel = GrpcCertificateHelper.CreateRemoteToolsChannel("127.0.0.1", ValroVoPorts.RemoteToolsPort);
+				var target = new Target.TargetClient(channel);
+				var project = new Project.ProjectClient(channel);
+				Assert.Equal(Grpc.Core.StatusCode.Unauthenticated, Assert.Throws<Grpc.Core.RpcException>(() => target.GetLogs(new GetLogsRequest())).StatusCode);
+				Assert.False(target.Connect(new ConnectRequest { User = "operator", Passsword = "wrong" }).Status);
+				Assert.Equal(Grpc.Core.StatusCode.Unauthenticated, Assert.Throws<Grpc.Core.RpcException>(() => project.GetGrpcPort(new GetGrpcPortRequest())).StatusCode);
+
+				Assert.True(target.Connect(new ConnectRequest { User = "operator", Passsword = "secret" }).Status);
+				target.GetLogs(new GetLogsRequest());
+				Assert.Equal(ValroVoPorts.GrpcServerPort, project.GetGrpcPort(new GetGrpcPortRequest()).Port);
+			}
+			finally
+			{
+				await host.StopAsync();
+				Paths.InstallPath = oldInstallPath;
+				Environment.SetEnvironmentVariable("RemoteTools_User", null);
+				Environment.SetEnvironmentVariable("RemoteTools_Password", null);
+			}
+		}
 	}
 }

@@ -20,6 +20,7 @@ namespace RemoteToolsService.Services
 
         public override Task<GetRedundancyPortReply> GetRedundancyPort(GetRedundancyPortRequest request, ServerCallContext context)
         {
+            TargetService.CheckConnected(context);
             var Port = RedundancyHelper.GetRedundancyPort();
             return Task.FromResult(new GetRedundancyPortReply()
             {
@@ -29,12 +30,14 @@ namespace RemoteToolsService.Services
 
         public override Task<SetRedundancyPortReply> SetRedundancyPort(SetRedundancyPortRequest request, ServerCallContext context)
         {
+            TargetService.CheckConnected(context);
             RedundancyHelper.SetRedundancyPort(request.Newvalue);
             return Task.FromResult(new SetRedundancyPortReply());
         }
 
         public override Task<GetRedundancyProjectsPathReply> GetRedundancyProjectsPath(GetRedundancyProjectsPathRequest request, ServerCallContext context)
         {
+            TargetService.CheckConnected(context);
             var ProjectPath = RedundancyHelper.GetRedundancyProjectPath();
             return Task.FromResult(new GetRedundancyProjectsPathReply()
             {
@@ -44,12 +47,14 @@ namespace RemoteToolsService.Services
 
         public override Task<SetRedundancyProjectsPathReply> SetRedundancyProjectsPath(SetRedundancyProjectsPathRequest request, ServerCallContext context)
         {
+            TargetService.CheckConnected(context);
             RedundancyHelper.SetRedundancyProjectPath(request.Newvalue);
             return Task.FromResult(new SetRedundancyProjectsPathReply());
         }
 
         public override Task<GetRedundancyLoggerPathReply> GetRedundancyLoggerPath(GetRedundancyLoggerPathRequest request, ServerCallContext context)
         {
+            TargetService.CheckConnected(context);
             var loggerPath = RedundancyHelper.GetRedundancyLoggerPath();
             return Task.FromResult(new GetRedundancyLoggerPathReply()
             {
@@ -59,18 +64,21 @@ namespace RemoteToolsService.Services
 
         public override Task<SetRedundancyLoggerPathReply> SetRedundancyLoggerPath(SetRedundancyLoggerPathRequest request, ServerCallContext context)
         {
+            TargetService.CheckConnected(context);
             RedundancyHelper.SetRedundancyLoggerPath(request.Newvalue);
             return Task.FromResult(new SetRedundancyLoggerPathReply());
         }
 
         public override Task<SendRedundancyLogToBeSavedReply> SendRedundancyLogToBeSaved(SendRedundancyLogToBeSavedRequest request, ServerCallContext context)
         {
+            TargetService.CheckConnected(context);
             RedundancyHelper.SaveRedundancyLog(request.Message);
             return Task.FromResult(new SendRedundancyLogToBeSavedReply());
         }
 
         public override Task<RunRedundancyRemoteReply> RunRedundancyRemote(RunRedundancyRemoteRequest request, ServerCallContext context)
         {
+            TargetService.CheckConnected(context);
             var status = RedundancyHelper.RunRedundancyRemote();
             return Task.FromResult(new RunRedundancyRemoteReply()
             {

@@ -4,6 +4,7 @@ using Microsoft.Extensions.Logging;
 using RemoteToolsService.Helpers;
 using RemoteToolsService.Protos;
 using System;
+using System.Collections.Concurrent;
 using System.Threading.Tasks;
 
 namespace RemoteToolsService.Services
@@ -11,6 +12,9 @@ namespace RemoteToolsService.Services
     public class TargetService : Target.TargetBase
     {
         private readonly ILogger<TargetService> _logger;
+
+        // The user each address (the peer without its port) last passed Connect as.
+        private static readonly ConcurrentDictionary<string, string> ConnectedUsers = new ConcurrentDictionary<string, string>();
 
         public TargetService(ILogger<TargetService> logger)
         {
@@ -36,6 +40,8 @@ namespace RemoteToolsService.Services
                     status = false;
                     error = "User and/or password is incorrect";
                 }
+                else
+                    ConnectedUsers[context.Peer.Substring(0, context.Peer.LastIndexOf(':'))] = request.User;
             }
 
             var result = new ConnectReply()
@@ -59,6 +65,7 @@ namespace RemoteToolsService.Services
 
         public override Task<InstallReply> Install(InstallRequest request, ServerCallContext context)
         {
+            CheckConnected(context);
             var status = TargetHelper.Install(request.IncludePrerequisites);
             return Task.FromResult(new InstallReply()
             {
@@ -68,6 +75,7 @@ namespace RemoteToolsService.Services
 
         public override Task<GetLogsReply> GetLogs(GetLogsRequest request, ServerCallContext context)
         {
+            CheckConnected(context);
             var logs = new MapField<string, Google.Protobuf.ByteString>();
 
             var status = TargetHelper.GetLogs(logs);
@@ -77,6 +85,16 @@ namespace RemoteToolsService.Services
                 Status = status,
                 Logs = { logs }
             });
+        }
+
+        /// <summary>
+        /// With a User configured, refuses the call unless its address has passed Connect as that user.
+        /// </summary>
+        public static void CheckConnected(ServerCallContext context)
+        {
+            if (!string.IsNullOrEmpty(ConfigHelper.User) &&
+                (!ConnectedUsers.TryGetValue(context.Peer.Substring(0, context.Peer.LastIndexOf(':')), out var user) || user != ConfigHelper.User))
+                throw new RpcException(new Status(StatusCode.Unauthenticated, "Connect with the user and password first"));
         }
     }
 }
