@@ -1,4 +1,6 @@
 using Microsoft.AspNetCore.Mvc;
+using Kernel.Helpers;
+using WebAppServerApi.Helpers;
 using WebAppServerApi.Models;
 
 namespace WebAppServerApi.Controllers
@@ -10,7 +12,7 @@ namespace WebAppServerApi.Controllers
         [HttpPost("fileExists")]
         public bool FileExists([FromBody] FileModel model)
         {
-            return System.IO.File.Exists(model.path);
+            return System.IO.File.Exists(PathHelper.InFolder(Paths.ProjectPath, model.path));
         }
 
         static System.IO.FileStream? fileStream;
@@ -27,7 +29,8 @@ namespace WebAppServerApi.Controllers
                     fileStream.Close();
                     fileStream = null;
                 }
-                fileStream = System.IO.File.Create(model.path);
+                if (PathHelper.InFolder(Paths.ProjectPath, model.path) is string path)
+                    fileStream = System.IO.File.Create(path);
             }
         }
 
@@ -53,7 +56,8 @@ namespace WebAppServerApi.Controllers
                     streamWriter.Close();
                     streamWriter = null;
                 }
-                streamWriter = System.IO.File.AppendText(model.path);
+                if (PathHelper.InFolder(Paths.ProjectPath, model.path) is string path)
+                    streamWriter = System.IO.File.AppendText(path);
             }
         }
 

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net.Sockets;
 using System.Text.Json;
 using System.Text.Json.Serialization;
+using Kernel.Helpers;
 using WebAppServerApi.Helpers;
 using WebAppServerApi.Models;
 
@@ -15,29 +16,29 @@ namespace WebAppServerApi.Controllers
   public class SVFileController : ControllerBase
   {
     [HttpPost("FileExists")]
-    public bool FileExists([FromBody] ReadWriteModel model) => ZentaDex.Libs.SVFile.FileExists(model.FilePath);
+    public bool FileExists([FromBody] ReadWriteModel model) => PathHelper.InFolder(Paths.ProjectPath, model.FilePath) is string path && ZentaDex.Libs.SVFile.FileExists(path);
     [HttpPost("Open")]
-    public bool Open([FromBody] ReadWriteModel model) => ZentaDex.Libs.SVFile.Open(model.PathName, model.Overwrite);
+    public bool Open([FromBody] ReadWriteModel model) => PathHelper.InFolder(Paths.ProjectPath, model.PathName) is string path && ZentaDex.Libs.SVFile.Open(path, model.Overwrite);
     [HttpPost("LineCount")]
     public int LineCount() => ZentaDex.Libs.SVFile.LineCount();
     [HttpPost("LineCount2")]
-    public int LineCount2([FromBody] ReadWriteModel model) => ZentaDex.Libs.SVFile.LineCount(model.FilePath);
+    public int LineCount2([FromBody] ReadWriteModel model) => PathHelper.InFolder(Paths.ProjectPath, model.FilePath) is string path ? ZentaDex.Libs.SVFile.LineCount(path) : 0;
     [HttpPost("ReadBuffer")]
     public string ReadBuffer() => ZentaDex.Libs.SVFile.ReadBuffer();
     [HttpPost("ReadBuffer2")]
 
-    public string ReadBuffer2([FromBody] ReadWriteModel model) => ZentaDex.Libs.SVFile.ReadBuffer(model.FilePath);
+    public string ReadBuffer2([FromBody] ReadWriteModel model) => PathHelper.InFolder(Paths.ProjectPath, model.FilePath) is string path ? ZentaDex.Libs.SVFile.ReadBuffer(path) : "";
     [HttpPost("ReadLine")]
     public string ReadLine([FromBody] ReadWriteModel model) => ZentaDex.Libs.SVFile.ReadLine(model.Line);
     [HttpPost("ReadLine2")]
-    public string ReadLine2([FromBody] ReadWriteModel model) => ZentaDex.Libs.SVFile.ReadLine(model.FilePath, model.Line);
+    public string ReadLine2([FromBody] ReadWriteModel model) => PathHelper.InFolder(Paths.ProjectPath, model.FilePath) is string path ? ZentaDex.Libs.SVFile.ReadLine(path, model.Line) : "";
     [HttpPost("ReadAllLines")]
     public string ReadAllLines([FromBody] ReadWriteModel model)
     {
       string[] readAllLines;
 
-      if (System.IO.File.Exists(model.FilePath))
-        readAllLines = System.IO.File.ReadAllLines(model.FilePath);
+      if (PathHelper.InFolder(Paths.ProjectPath, model.FilePath) is string path && System.IO.File.Exists(path))
+        readAllLines = System.IO.File.ReadAllLines(path);
       else
         readAllLines = new string[0];
 
@@ -54,106 +55,115 @@ namespace WebAppServerApi.Controllers
     [HttpPost("Write")]
     public void Write([FromBody] ReadWriteModel model) => ZentaDex.Libs.SVFile.Write(model.Text);
     [HttpPost("Write2")]
-    public void Write2([FromBody] ReadWriteModel model) => ZentaDex.Libs.SVFile.Write(model.FilePath, model.Text);
+    public void Write2([FromBody] ReadWriteModel model) { if (PathHelper.InFolder(Paths.ProjectPath, model.FilePath) is string path) ZentaDex.Libs.SVFile.Write(path, model.Text); }
 
     [HttpPost("WriteLine")]
     public void WriteLine([FromBody] ReadWriteModel model) => ZentaDex.Libs.SVFile.WriteLine(model.Text);
     [HttpPost("WriteLine2")]
-    public void WriteLine2([FromBody] ReadWriteModel model) => ZentaDex.Libs.SVFile.WriteLine(model.FilePath, model.Text);
+    public void WriteLine2([FromBody] ReadWriteModel model) { if (PathHelper.InFolder(Paths.ProjectPath, model.FilePath) is string path) ZentaDex.Libs.SVFile.WriteLine(path, model.Text); }
     [HttpPost("Create")]
-    public void Create([FromBody] FileInfoModel model) => ZentaDex.Libs.SVFile.Create(model.Path);
+    public void Create([FromBody] FileInfoModel model) { if (PathHelper.InFolder(Paths.ProjectPath, model.Path) is string path) ZentaDex.Libs.SVFile.Create(path); }
     [HttpPost("Create2")]
     public bool Create2([FromBody] FileInfoModel model)
     {
       bool success = false;
-      ZentaDex.Libs.SVFile.Create(model.Path, ref success);
+      if (PathHelper.InFolder(Paths.ProjectPath, model.Path) is string path)
+        ZentaDex.Libs.SVFile.Create(path, ref success);
       return success;
     }
     [HttpPost("DeleteFile")]
-    public void DeleteFile([FromBody] FileInfoModel model) => ZentaDex.Libs.SVFile.Delete(model.Path);
+    public void DeleteFile([FromBody] FileInfoModel model) { if (PathHelper.InFolder(Paths.ProjectPath, model.Path) is string path) ZentaDex.Libs.SVFile.Delete(path); }
     [HttpPost("DeleteFile2")]
     public bool DeleteFile2([FromBody] FileInfoModel model)
     {
       bool success = false;
-      ZentaDex.Libs.SVFile.Delete(model.Path, ref success);
+      if (PathHelper.InFolder(Paths.ProjectPath, model.Path) is string path)
+        ZentaDex.Libs.SVFile.Delete(path, ref success);
 
       return success;
     }
     [HttpPost("CopyFile")]
-    public void CopyFile([FromBody] FileInfoModel model) => ZentaDex.Libs.SVFile.Copy(model.SourceFileName, false);
+    public void CopyFile([FromBody] FileInfoModel model) { if (PathHelper.InFolder(Paths.ProjectPath, model.SourceFileName) is string path) ZentaDex.Libs.SVFile.Copy(path, false); }
     [HttpPost("CopyFile2")]
     public void CopyFile2([FromBody] FileInfoModel model)
     {
+      if (PathHelper.InFolder(Paths.ProjectPath, model.SourceFileName) is not string source)
+        return;
       if (bool.TryParse(model.Param.ToLower().Trim(), out bool overwrite))
-        ZentaDex.Libs.SVFile.Copy(model.SourceFileName, overwrite); 
-      else
-        ZentaDex.Libs.SVFile.Copy(model.SourceFileName, model.Param, false);
+        ZentaDex.Libs.SVFile.Copy(source, overwrite); 
+      else if (PathHelper.InFolder(Paths.ProjectPath, model.Param) is string dest)
+        ZentaDex.Libs.SVFile.Copy(source, dest, false);
     }
     [HttpPost("CopyFile3")]
-    public void CopyFile3([FromBody] FileInfoModel model) => ZentaDex.Libs.SVFile.Copy(model.SourceFileName, model.DestFileName,model.Overwrite);
+    public void CopyFile3([FromBody] FileInfoModel model) { if (PathHelper.InFolder(Paths.ProjectPath, model.SourceFileName) is string source && PathHelper.InFolder(Paths.ProjectPath, model.DestFileName) is string dest) ZentaDex.Libs.SVFile.Copy(source, dest, model.Overwrite); }
     [HttpPost("CopyFile4")]
     public bool CopyFile4([FromBody] FileInfoModel model)
     {
       bool success = false;
-      ZentaDex.Libs.SVFile.Copy(model.SourceFileName, model.DestFileName, model.Overwrite, ref success);
+      if (PathHelper.InFolder(Paths.ProjectPath, model.SourceFileName) is string source && PathHelper.InFolder(Paths.ProjectPath, model.DestFileName) is string dest)
+        ZentaDex.Libs.SVFile.Copy(source, dest, model.Overwrite, ref success);
       return success;
     }
     [HttpPost("Move")]
-    public void Move([FromBody] FileInfoModel model) => ZentaDex.Libs.SVFile.Move(model.DestFileName);
+    public void Move([FromBody] FileInfoModel model) { if (PathHelper.InFolder(Paths.ProjectPath, model.DestFileName) is string path) ZentaDex.Libs.SVFile.Move(path); }
     [HttpPost("Move2")]
-    public void Move2([FromBody] FileInfoModel model) => ZentaDex.Libs.SVFile.Move(model.SourceFileName,model.DestFileName);
+    public void Move2([FromBody] FileInfoModel model) { if (PathHelper.InFolder(Paths.ProjectPath, model.SourceFileName) is string source && PathHelper.InFolder(Paths.ProjectPath, model.DestFileName) is string dest) ZentaDex.Libs.SVFile.Move(source, dest); }
     [HttpPost("Move3")]
     public bool Move3([FromBody] FileInfoModel model)
     {
       bool success = false;
-      ZentaDex.Libs.SVFile.Move(model.SourceFileName, model.DestFileName, ref success);
+      if (PathHelper.InFolder(Paths.ProjectPath, model.SourceFileName) is string source && PathHelper.InFolder(Paths.ProjectPath, model.DestFileName) is string dest)
+        ZentaDex.Libs.SVFile.Move(source, dest, ref success);
       return success;
     }
     [HttpPost("CreateDirectory")]
-    public void CreateDirectory([FromBody] FileInfoModel model) => ZentaDex.Libs.SVFile.CreateDirectory(model.Path);
+    public void CreateDirectory([FromBody] FileInfoModel model) { if (PathHelper.InFolder(Paths.ProjectPath, model.Path) is string path) ZentaDex.Libs.SVFile.CreateDirectory(path); }
     [HttpPost("CreateDirectory2")]
     public bool CreateDirectory2([FromBody] FileInfoModel model)
     {
       bool success = false;
-      ZentaDex.Libs.SVFile.CreateDirectory(model.Path, ref success);
+      if (PathHelper.InFolder(Paths.ProjectPath, model.Path) is string path)
+        ZentaDex.Libs.SVFile.CreateDirectory(path, ref success);
       return success;
     }
     [HttpPost("DeleteDirectory")]
-    public void DeleteDirectory([FromBody] FileInfoModel model) => ZentaDex.Libs.SVFile.DeleteDirectory(model.Path);
+    public void DeleteDirectory([FromBody] FileInfoModel model) { if (PathHelper.InFolder(Paths.ProjectPath, model.Path) is string path) ZentaDex.Libs.SVFile.DeleteDirectory(path); }
     [HttpPost("DeleteDirectory2")]
     public bool DeleteDirectory2([FromBody] FileInfoModel model)
     {
       bool success = false;
-      ZentaDex.Libs.SVFile.DeleteDirectory(model.Path, ref success);
+      if (PathHelper.InFolder(Paths.ProjectPath, model.Path) is string path)
+        ZentaDex.Libs.SVFile.DeleteDirectory(path, ref success);
       return success;
     }
     [HttpPost("DeleteDirectory3")]
-    public void DeleteDirectory3([FromBody] FileInfoModel model) => ZentaDex.Libs.SVFile.DeleteDirectory(model.Path, model.DeleteSub);
+    public void DeleteDirectory3([FromBody] FileInfoModel model) { if (PathHelper.InFolder(Paths.ProjectPath, model.Path) is string path) ZentaDex.Libs.SVFile.DeleteDirectory(path, model.DeleteSub); }
     [HttpPost("DeleteDirectory4")]
     public bool DeleteDirectory4([FromBody] FileInfoModel model)
     {
       bool success = false;
-      ZentaDex.Libs.SVFile.DeleteDirectory(model.Path, model.DeleteSub, ref success);
+      if (PathHelper.InFolder(Paths.ProjectPath, model.Path) is string path)
+        ZentaDex.Libs.SVFile.DeleteDirectory(path, model.DeleteSub, ref success);
       return success;
     }
     [HttpPost("DirectoryExists")]
-    public bool DirectoryExists([FromBody] FileInfoModel model) => ZentaDex.Libs.SVFile.DirectoryExists(model.Path);
+    public bool DirectoryExists([FromBody] FileInfoModel model) => PathHelper.InFolder(Paths.ProjectPath, model.Path) is string path && ZentaDex.Libs.SVFile.DirectoryExists(path);
     [HttpPost("GetDirectories")]
-    public string GetDirectories([FromBody] FileInfoModel model) => JsonHelper.ConvertToJsonString(ZentaDex.Libs.SVFile.GetDirectories(model.Path));
+    public string GetDirectories([FromBody] FileInfoModel model) => JsonHelper.ConvertToJsonString(PathHelper.InFolder(Paths.ProjectPath, model.Path) is string path ? ZentaDex.Libs.SVFile.GetDirectories(path) : new string[0]);
     [HttpPost("GetFiles")]
-    public string GetFiles([FromBody] FileInfoModel model) => JsonHelper.ConvertToJsonString(ZentaDex.Libs.SVFile.GetFiles(model.Path));
+    public string GetFiles([FromBody] FileInfoModel model) => JsonHelper.ConvertToJsonString(PathHelper.InFolder(Paths.ProjectPath, model.Path) is string path ? ZentaDex.Libs.SVFile.GetFiles(path) : new string[0]);
     [HttpPost("GetDirectoryRoot")]
     public string GetDirectoryRoot([FromBody] FileInfoModel model) => ZentaDex.Libs.SVFile.GetDirectoryRoot(model.Path);
     [HttpPost("MoveDirectory")]
-    public bool MoveDirectory([FromBody] FileInfoModel model) => ZentaDex.Libs.SVFile.MoveDirectory(model.SourceDirName, model.DestDirName);
+    public bool MoveDirectory([FromBody] FileInfoModel model) => PathHelper.InFolder(Paths.ProjectPath, model.SourceDirName) is string source && PathHelper.InFolder(Paths.ProjectPath, model.DestDirName) is string dest && ZentaDex.Libs.SVFile.MoveDirectory(source, dest);
     [HttpPost("GetFileName")]
     public string GetFileName([FromBody] FileInfoModel model) => ZentaDex.Libs.SVFile.GetFileName(model.Path);
     [HttpPost("GetFileNameWithoutExtension")]
     public string GetFileNameWithoutExtension([FromBody] FileInfoModel model) => ZentaDex.Libs.SVFile.GetFileNameWithoutExtension(model.Path);
     [HttpPost("FindFilesName")]
-    public string FindFilesName([FromBody] FileInfoModel model) => JsonHelper.ConvertToJsonString(ZentaDex.Libs.SVFile.FindFilesName(model.FolderPath, null));
+    public string FindFilesName([FromBody] FileInfoModel model) => JsonHelper.ConvertToJsonString(PathHelper.InFolder(Paths.ProjectPath, model.FolderPath) is string path ? ZentaDex.Libs.SVFile.FindFilesName(path, null) : new List<string>());
     [HttpPost("FindFilesName2")]
-    public string FindFilesName2([FromBody] FileInfoModel model) => JsonHelper.ConvertToJsonString(ZentaDex.Libs.SVFile.FindFilesName(model.FolderPath, model.Filter));
+    public string FindFilesName2([FromBody] FileInfoModel model) => JsonHelper.ConvertToJsonString(PathHelper.InFolder(Paths.ProjectPath, model.FolderPath) is string path ? ZentaDex.Libs.SVFile.FindFilesName(path, model.Filter) : new List<string>());
     [HttpPost("GetGifPlayTime")]
     public int GetGifPlayTime([FromBody] GifPlayTimeModel model)
     {

@@ -14,7 +14,7 @@ namespace WebAppServerApi.Controllers
         [HttpPost("fileExists")]
         public bool FileExists([FromBody] Models.FileModel model)
         {
-            return System.IO.File.Exists(model.path);
+            return System.IO.File.Exists(Helpers.PathHelper.InFolder(Kernel.Helpers.Paths.ProjectPath, model.path));
         }
 
         [HttpPost("fileStreamCreate")]
@@ -28,7 +28,8 @@ namespace WebAppServerApi.Controllers
                     fileStream.Close();
                     fileStream = null;
                 }
-                fileStream = System.IO.File.Create(model.path);
+                if (Helpers.PathHelper.InFolder(Kernel.Helpers.Paths.ProjectPath, model.path) is string path)
+                    fileStream = System.IO.File.Create(path);
             }
         }
 
@@ -55,7 +56,8 @@ namespace WebAppServerApi.Controllers
                     _writeStream.Close();
                     _writeStream = null;
                 }
-                _writeStream = System.IO.File.AppendText(model.path);
+                if (Helpers.PathHelper.InFolder(Kernel.Helpers.Paths.ProjectPath, model.path) is string path)
+                    _writeStream = System.IO.File.AppendText(path);
             }
         }
 
@@ -91,9 +93,11 @@ namespace WebAppServerApi.Controllers
         public bool WriteFile([FromBody] Models.FileModel model)
         {
             bool result = false;
+            if (Helpers.PathHelper.InFolder(Kernel.Helpers.Paths.ProjectPath, model.path) is not string path)
+                return result;
             try
             {                
-                using (System.IO.StreamWriter writer = new System.IO.StreamWriter(model.path))
+                using (System.IO.StreamWriter writer = new System.IO.StreamWriter(path))
                 {
                     writer.Write(model.text);
                     result = true;
@@ -120,9 +124,9 @@ namespace WebAppServerApi.Controllers
             string content;
             try
             {
-                if (System.IO.File.Exists(model.path))
+                if (Helpers.PathHelper.InFolder(Kernel.Helpers.Paths.ProjectPath, model.path) is string path && System.IO.File.Exists(path))
                 {
-                    using (System.IO.StreamReader reader = new System.IO.StreamReader(model.path))
+                    using (System.IO.StreamReader reader = new System.IO.StreamReader(path))
                     {
                         content = reader.ReadToEnd();
                     }

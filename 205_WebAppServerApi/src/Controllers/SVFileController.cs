@@ -4,6 +4,7 @@ using Microsoft.AspNetCore.Mvc;
 using System;
 using WebAppServerApi.Helpers;
 using ConfigSuite.ProjectSettings;
+using Kernel.Helpers;
 using WebAppServerApi.Models;
 using System.Collections.Generic;
 using System.IO;
@@ -19,12 +20,12 @@ namespace WebAppServerApi.Controllers
         [HttpPost("FileExists")]
         public bool FileExists([FromBody] ReadWriteModel model)
         {
-            return SVFile.FileExists(model.FilePath);
+            return PathHelper.InFolder(Paths.ProjectPath, model.FilePath) is string path && SVFile.FileExists(path);
         }
         [HttpPost("Open")]
         public bool Open([FromBody] ReadWriteModel model)
         {
-            return SVFile.Open(model.PathName, model.Overwrite);
+            return PathHelper.InFolder(Paths.ProjectPath, model.PathName) is string path && SVFile.Open(path, model.Overwrite);
         }
         [HttpPost("LineCount")]
         public int LineCount()
@@ -34,7 +35,7 @@ namespace WebAppServerApi.Controllers
         [HttpPost("LineCount2")]
         public int LineCount2([FromBody] ReadWriteModel model)
         {
-            return SVFile.LineCount(model.FilePath);
+            return PathHelper.InFolder(Paths.ProjectPath, model.FilePath) is string path ? SVFile.LineCount(path) : 0;
         }
         [HttpPost("ReadBuffer")]
         public string ReadBuffer()
@@ -44,7 +45,7 @@ namespace WebAppServerApi.Controllers
         [HttpPost("ReadBuffer2")]
         public string ReadBuffer2([FromBody] ReadWriteModel model)
         {
-            return SVFile.ReadBuffer(model.FilePath);
+            return PathHelper.InFolder(Paths.ProjectPath, model.FilePath) is string path ? SVFile.ReadBuffer(path) : "";
         }        
         [HttpPost("ReadLine")]
         public string ReadLine([FromBody] ReadWriteModel model)
@@ -54,16 +55,16 @@ namespace WebAppServerApi.Controllers
         [HttpPost("ReadLine2")]
         public string ReadLine2([FromBody] ReadWriteModel model)
         {
-            return SVFile.ReadLine(model.FilePath, model.Line);
+            return PathHelper.InFolder(Paths.ProjectPath, model.FilePath) is string path ? SVFile.ReadLine(path, model.Line) : "";
         }
         [HttpPost("ReadAllLines")]
         public string ReadAllLines([FromBody] ReadWriteModel model)
         {
             string[] dataValuesString = new string[] { };
 
-            if (System.IO.File.Exists(model.FilePath))
+            if (PathHelper.InFolder(Paths.ProjectPath, model.FilePath) is string path && System.IO.File.Exists(path))
             {
-                dataValuesString = System.IO.File.ReadAllLines(model.FilePath);
+                dataValuesString = System.IO.File.ReadAllLines(path);
 
                 for (int i = 0; i < dataValuesString.Length; i++)
                 {
@@ -86,7 +87,8 @@ namespace WebAppServerApi.Controllers
         [HttpPost("Write2")]
         public void Write2([FromBody] ReadWriteModel model)
         {
-            SVFile.Write(model.FilePath, model.Text);
+            if (PathHelper.InFolder(Paths.ProjectPath, model.FilePath) is string path)
+                SVFile.Write(path, model.Text);
         }
         [HttpPost("WriteLine")]
         public void WriteLine([FromBody] ReadWriteModel model)
@@ -96,40 +98,46 @@ namespace WebAppServerApi.Controllers
         [HttpPost("WriteLine2")]
         public void WriteLine2([FromBody] ReadWriteModel model)
         {
-            SVFile.WriteLine(model.FilePath, model.Text);
+            if (PathHelper.InFolder(Paths.ProjectPath, model.FilePath) is string path)
+                SVFile.WriteLine(path, model.Text);
         }
         [HttpPost("Create")]
         public void Create([FromBody] FileInfoModel model)
         {
-            SVFile.Create(model.Path);
+            if (PathHelper.InFolder(Paths.ProjectPath, model.Path) is string path)
+                SVFile.Create(path);
         }
         [HttpPost("Create2")]
         public bool Create2([FromBody] FileInfoModel model)
         {
             bool ret = false;
 
-            SVFile.Create(model.Path, out ret);
+            if (PathHelper.InFolder(Paths.ProjectPath, model.Path) is string path)
+                SVFile.Create(path, out ret);
 
             return (ret);
         }
         [HttpPost("DeleteFile")]
         public void DeleteFile([FromBody] FileInfoModel model)
         {
-            SVFile.Delete(model.Path);
+            if (PathHelper.InFolder(Paths.ProjectPath, model.Path) is string path)
+                SVFile.Delete(path);
         }
         [HttpPost("DeleteFile2")]
         public bool DeleteFile2([FromBody] FileInfoModel model)
         {
             bool ret = false;
 
-            SVFile.Delete(model.Path, out ret);
+            if (PathHelper.InFolder(Paths.ProjectPath, model.Path) is string path)
+                SVFile.Delete(path, out ret);
 
             return (ret);
         }
         [HttpPost("CopyFile")]
         public void CopyFile([FromBody] FileInfoModel model)
         {
-            SVFile.Copy(model.SourceFileName, false);
+            if (PathHelper.InFolder(Paths.ProjectPath, model.SourceFileName) is string path)
+                SVFile.Copy(path, false);
         }
         [HttpPost("CopyFile2")]
         public void CopyFile2([FromBody] FileInfoModel model)
@@ -138,98 +146,111 @@ namespace WebAppServerApi.Controllers
 
             if (bool.TryParse(model.Param.ToLower().Trim(), out b))
             {
-                SVFile.Copy(model.SourceFileName, b);
+                if (PathHelper.InFolder(Paths.ProjectPath, model.SourceFileName) is string path)
+                    SVFile.Copy(path, b);
                 return;
             }
 
-            SVFile.Copy(model.SourceFileName, model.Param, false);
+            if (PathHelper.InFolder(Paths.ProjectPath, model.SourceFileName) is string source && PathHelper.InFolder(Paths.ProjectPath, model.Param) is string dest)
+                SVFile.Copy(source, dest, false);
         }
         [HttpPost("CopyFile3")]
         public void CopyFile3([FromBody] FileInfoModel model)
         {
-            SVFile.Copy(model.SourceFileName, model.DestFileName, model.Overwrite);
+            if (PathHelper.InFolder(Paths.ProjectPath, model.SourceFileName) is string source && PathHelper.InFolder(Paths.ProjectPath, model.DestFileName) is string dest)
+                SVFile.Copy(source, dest, model.Overwrite);
         }
         [HttpPost("CopyFile4")]
         public bool CopyFile4([FromBody] FileInfoModel model)
         {
             bool ret = false;
 
-            SVFile.Copy(model.SourceFileName, model.DestFileName, model.Overwrite, out ret);
+            if (PathHelper.InFolder(Paths.ProjectPath, model.SourceFileName) is string source && PathHelper.InFolder(Paths.ProjectPath, model.DestFileName) is string dest)
+                SVFile.Copy(source, dest, model.Overwrite, out ret);
 
             return (ret);
         }
         [HttpPost("Move")]
         public void Move([FromBody] FileInfoModel model)
         {
-            SVFile.Move(model.DestFileName);
+            if (PathHelper.InFolder(Paths.ProjectPath, model.DestFileName) is string path)
+                SVFile.Move(path);
         }
         [HttpPost("Move2")]
         public void Move2([FromBody] FileInfoModel model)
         {
-            SVFile.Move(model.SourceFileName, model.DestFileName);
+            if (PathHelper.InFolder(Paths.ProjectPath, model.SourceFileName) is string source && PathHelper.InFolder(Paths.ProjectPath, model.DestFileName) is string dest)
+                SVFile.Move(source, dest);
         }
         [HttpPost("Move3")]
         public bool Move3([FromBody] FileInfoModel model)
         {
             bool ret = false;
 
-            SVFile.Move(model.SourceFileName, model.DestFileName, out ret);
+            if (PathHelper.InFolder(Paths.ProjectPath, model.SourceFileName) is string source && PathHelper.InFolder(Paths.ProjectPath, model.DestFileName) is string dest)
+                SVFile.Move(source, dest, out ret);
 
             return (ret); 
         }
         [HttpPost("CreateDirectory")]
         public void CreateDirectory([FromBody] FileInfoModel model)
         {
-            SVFile.CreateDirectory(model.Path);
+            if (PathHelper.InFolder(Paths.ProjectPath, model.Path) is string path)
+                SVFile.CreateDirectory(path);
         }
         [HttpPost("CreateDirectory2")]
         public bool CreateDirectory2([FromBody] FileInfoModel model)
         {
             bool ret = false;
 
-            SVFile.CreateDirectory(model.Path, out ret);
+            if (PathHelper.InFolder(Paths.ProjectPath, model.Path) is string path)
+                SVFile.CreateDirectory(path, out ret);
 
             return (ret);
         }
         [HttpPost("DeleteDirectory")]
         public void DeleteDirectory([FromBody] FileInfoModel model)
         {
-            SVFile.DeleteDirectory(model.Path);
+            if (PathHelper.InFolder(Paths.ProjectPath, model.Path) is string path)
+                SVFile.DeleteDirectory(path);
         }
         [HttpPost("DeleteDirectory2")]
         public bool DeleteDirectory2([FromBody] FileInfoModel model)
         {
             bool ret = false;
 
-            SVFile.DeleteDirectory(model.Path, out ret);
+            if (PathHelper.InFolder(Paths.ProjectPath, model.Path) is string path)
+                SVFile.DeleteDirectory(path, out ret);
 
             return (ret);
         }
         [HttpPost("DeleteDirectory3")]
         public void DeleteDirectory3([FromBody] FileInfoModel model)
         {
-            SVFile.DeleteDirectory(model.Path, model.DeleteSub);
+            if (PathHelper.InFolder(Paths.ProjectPath, model.Path) is string path)
+                SVFile.DeleteDirectory(path, model.DeleteSub);
         }
         [HttpPost("DeleteDirectory4")]
         public bool DeleteDirectory4([FromBody] FileInfoModel model)
         {
             bool ret = false;
 
-            SVFile.DeleteDirectory(model.Path, model.DeleteSub, out ret);
+            if (PathHelper.InFolder(Paths.ProjectPath, model.Path) is string path)
+                SVFile.DeleteDirectory(path, model.DeleteSub, out ret);
 
             return (ret);
         }
         [HttpPost("DirectoryExists")]
         public bool DirectoryExists([FromBody] FileInfoModel model)
         {
-            return SVFile.DirectoryExists(model.Path);
+            return PathHelper.InFolder(Paths.ProjectPath, model.Path) is string path && SVFile.DirectoryExists(path);
         }
         [HttpPost("GetDirectories")]
         public string GetDirectories([FromBody] FileInfoModel model)
         {
             string[] dataValuesString;
 
-            dataValuesString = SVFile.GetDirectories(model.Path);
+            dataValuesString = PathHelper.InFolder(Paths.ProjectPath, model.Path) is string path ? SVFile.GetDirectories(path) : new string[] { };
 
             return (JsonHelper.ConvertToJsonString(dataValuesString));
         }
@@ -238,7 +259,7 @@ namespace WebAppServerApi.Controllers
         {
             string[] dataValuesString;
 
-            dataValuesString = SVFile.GetFiles(model.Path);
+            dataValuesString = PathHelper.InFolder(Paths.ProjectPath, model.Path) is string path ? SVFile.GetFiles(path) : new string[] { };
 
             return (JsonHelper.ConvertToJsonString(dataValuesString));
         }
@@ -250,7 +271,7 @@ namespace WebAppServerApi.Controllers
         [HttpPost("MoveDirectory")]
         public bool MoveDirectory([FromBody] FileInfoModel model)
         {
-            return SVFile.MoveDirectory(model.SourceDirName, model.DestDirName);
+            return PathHelper.InFolder(Paths.ProjectPath, model.SourceDirName) is string source && PathHelper.InFolder(Paths.ProjectPath, model.DestDirName) is string dest && SVFile.MoveDirectory(source, dest);
         }
         [HttpPost("GetFileName")]
         public string GetFileName([FromBody] FileInfoModel model)
@@ -267,7 +288,7 @@ namespace WebAppServerApi.Controllers
         {
             List<string> dataValuesString;
 
-            dataValuesString = SVFile.FindFilesName(model.FolderPath);
+            dataValuesString = PathHelper.InFolder(Paths.ProjectPath, model.FolderPath) is string path ? SVFile.FindFilesName(path) : new List<string>();
 
             return (JsonHelper.ConvertToJsonString(dataValuesString));
         }
@@ -276,7 +297,7 @@ namespace WebAppServerApi.Controllers
         {
             List<string> dataValuesString;
 
-            dataValuesString = SVFile.FindFilesName(model.FolderPath, model.Filter);
+            dataValuesString = PathHelper.InFolder(Paths.ProjectPath, model.FolderPath) is string path ? SVFile.FindFilesName(path, model.Filter) : new List<string>();
 
             return (JsonHelper.ConvertToJsonString(dataValuesString));
         }
