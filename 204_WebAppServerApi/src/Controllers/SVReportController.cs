@@ -1,5 +1,6 @@
 using Microsoft.AspNetCore.Mvc;
 using ZentaDex.Libs;
+using WebAppServerApi.Helpers;
 using WebAppServerApi.Models;
 
 namespace WebAppServerApi.Controllers;
@@ -23,6 +24,7 @@ public class SVReportController : ControllerBase
     [HttpPost("SaveFile")]
     public void SaveFile([FromBody] SaveFileModel model)
     {
-        SVReport.SaveFile(model.ReportFile, model.Path);
+        if (PathHelper.InFolder(Kernel.Helpers.Paths.ReportPath, model.Path) is string path)
+            SVReport.SaveFile(model.ReportFile, path);
     }
 }

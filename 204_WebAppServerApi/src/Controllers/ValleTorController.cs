@@ -140,8 +140,9 @@ namespace WebAppServerApi.Controllers
             DateTime start = (sTime.HasValue ? sTime.Value : new DateTime(1970, 1, 1, 0, 0, 0, 0));
             DateTime end = (eTime.HasValue ? eTime.Value : DateTime.Now);
 
-            ValleTor.ExportTagsByTimestamp(model.filePath, model.headers, model.tags,
-                start, end, model.filterTag, model.filterValue, model.tsOffset);
+            if (PathHelper.InFolder(Kernel.Helpers.Paths.ProjectPath, model.filePath) is string path)
+                ValleTor.ExportTagsByTimestamp(path, model.headers, model.tags,
+                    start, end, model.filterTag, model.filterValue, model.tsOffset);
 
             return true;
         }

@@ -18,7 +18,8 @@ namespace WebAppServerApi.Controllers {
 
         [HttpPost("SaveFile")]
         public void SaveFile([FromBody] Models.SaveFileModel model) {
-            ZentaDex.Libs.SVReport.SaveFile(model.ReportFile, model.Path);
+            if (Helpers.PathHelper.InFolder(Kernel.Helpers.Paths.ReportPath, model.Path) is string path)
+                ZentaDex.Libs.SVReport.SaveFile(model.ReportFile, path);
         }
     }
 }
