@@ -99,5 +99,39 @@ namespace Tests
 				CloseRuntime();
 			}
 		}
+
+		[Fact]
+		public async Task PageReadsAndWritesFilesInTheProjectFolderButNotOutsideIt()
+		{
+			string folder = StartRuntime("Level");
+			File.WriteAllText(Path.Combine(folder, "inside.txt"), "data");
+			string outside = Path.Combine(Directory.CreateTempSubdirectory().FullName, "outside.txt");
+			File.WriteAllText(outside, "kept");
+			ProjectSettingsHandler.WebPort = FreePort();
+			WebAppServerApi.Program.Main(new string[0]);
+			try
+			{
+				using var client = new HttpClient { BaseAddress = new Uri($"http://127.0.0.1:{ProjectSettingsHandler.WebPort}/") };
+				await WaitForServer(client);
+
+				// A file outside the project folder is neither read nor truncated nor overwritten...
+				Assert.Equal("", await (await client.PostAsJsonAsync("File/ReadFile", new { path = outside })).Content.ReadAsStringAsync());
+				Assert.Equal("[]", await (await client.PostAsJsonAsync("SVFile/ReadAllLines", new { FilePath = outside })).Content.ReadAsStringAsync());
+				await client.PostAsJsonAsync("File/fileStreamCreate", new { path = outside });
+				await client.PostAsJsonAsync("ValleTor/ExportTagsByTimestamp", new { filePath = outside, headers = new[] { "ts" }, tags = new string[0] });
+				Assert.Equal("kept", File.ReadAllText(outside));
+
+				// ...while a path relative to the project folder is read and written there.
+				Assert.Equal("data", await (await client.PostAsJsonAsync("File/ReadFile", new { path = "inside.txt" })).Content.ReadAsStringAsync());
+				Assert.Equal("[\"data\"]", await (await client.PostAsJsonAsync("SVFile/ReadAllLines", new { FilePath = "inside.txt" })).Content.ReadAsStringAsync());
+				await client.PostAsJsonAsync("ValleTor/ExportTagsByTimestamp", new { filePath = "export.csv", headers = new[] { "ts" }, tags = new string[0] });
+				Assert.Equal("ts", File.ReadAllText(Path.Combine(folder, "export.csv")).Trim());
+			}
+			finally
+			{
+				WebAppServerApi.Program.StopServer();
+				CloseRuntime();
+			}
+		}
 	}
 }
