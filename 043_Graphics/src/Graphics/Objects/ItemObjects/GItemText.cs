@@ -720,10 +720,9 @@ namespace Graphics.Objects.ItemObjects
                 if (viewer != null)
                 {
                     c += "\t\t\t" + mtvName + ".currentCell = this;\n";
-                    // On change the e-signature window is skipped in kiosk mode, whereas the Enter
-                    // handler below asks for it whenever the viewer has an e-signature, regardless
-                    // of kiosk mode.
-                    if (viewer.Esign.HasEsign && !ProjectSettingsHandler.KioskMode)
+                    // On change, as on Enter below, the e-signature window is asked for whenever
+                    // the viewer has an e-signature, in kiosk mode too.
+                    if (viewer.Esign.HasEsign)
                     {
                         c += "\t\t\tShowEsignWindow('" + viewer.ParentName + "','" + viewer.Name.Text + "', '" + changedName + "_Changed');\n";
                     }
