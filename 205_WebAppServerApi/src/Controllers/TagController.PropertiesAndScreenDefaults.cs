@@ -169,7 +169,7 @@ namespace WebAppServerApi.Controllers
         /// <summary>
         /// An empty or null folder is treated as the current directory.
         /// </summary>
-        private static bool IsInsideFolder(string? folder, string path)
+        internal static bool IsInsideFolder(string? folder, string path)
         {
             string root = string.IsNullOrEmpty(folder) ? "." : folder.Replace('\\', '/');
             // The trailing separator stops a sibling folder that shares the root's name as a

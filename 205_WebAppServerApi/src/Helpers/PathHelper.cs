@@ -1,5 +1,5 @@
-using System;
 using System.IO;
+using WebAppServerApi.Controllers;
 
 namespace WebAppServerApi.Helpers
 {
@@ -15,12 +15,9 @@ namespace WebAppServerApi.Helpers
             if (path == null)
                 return null;
 
-            // The trailing separator keeps a sibling folder whose name starts with the folder's
-            // name out; GetFullPath folds any ".." first. The folder itself counts as inside.
-            string root = Path.TrimEndingDirectorySeparator(Path.GetFullPath(folder)) + Path.DirectorySeparatorChar;
-            string fullPath = Path.GetFullPath(Path.Combine(root, path));
-
-            return (fullPath + Path.DirectorySeparatorChar).StartsWith(root, StringComparison.Ordinal) ? fullPath : null;
+            // With a trailing separator the folder itself counts as inside too.
+            string fullPath = Path.GetFullPath(Path.Combine(folder, path));
+            return TagController.IsInsideFolder(folder, fullPath + Path.DirectorySeparatorChar) ? fullPath : null;
         }
     }
 }
