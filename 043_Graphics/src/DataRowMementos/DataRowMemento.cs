@@ -36,11 +36,14 @@ namespace DataRowMementos
         }
 
         /// <summary>
-        /// Returns null when the element is null or has no Config property of the settings type.
+        /// Returns null when the element (or the named child of a group) is null or has no Config
+        /// property of the settings type.
         /// </summary>
         public override IMemento<List<object>> Restore(List<object> graphicsElementList)
         {
             IGraphicObject graphicsObject = (IGraphicObject)graphicsElementList[graphicsElementIndex];
+            if (graphicsObject is GGrouping && !string.IsNullOrEmpty(childObjectname))
+                graphicsObject = ((GGrouping)graphicsObject).FindChildByName(childObjectname);
             if (graphicsObject == null)
                 return null;
             // we get the table item source from the element and restore it 
