@@ -39,6 +39,10 @@ namespace EnabledMementos
       // Crazy! Mais c'est parce qu'il faut retrouver la variable
       // qui est dynamique !
       IGraphicObject obj = (IGraphicObject)objsList[_objId];
+      if (obj is GGrouping && !string.IsNullOrEmpty(_grpName))
+      {
+        obj = ((GGrouping)obj).FindChildByName(_grpName);
+      }
       // Every lookup failure returns null, so callers must accept a missing redo record.
       if (obj == null)
       {
