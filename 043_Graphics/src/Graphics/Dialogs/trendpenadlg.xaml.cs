@@ -125,17 +125,17 @@ namespace Graphics.Dialogs
                 return;
             }
 
-            // The type filter only applies when the free tag picker is in use. Tags chosen from
-            // the limited list are never checked against it.
+            // The type filter only applies when the free tag picker is in use; a picker with no
+            // filter refuses no type, as its tag browser does. Tags chosen from the limited list
+            // are never checked against it.
             if (tagPicker.Visibility == Visibility.Visible)
             {
-                if (tagPicker.TagsTypeFilter.Contains(tagType))
+                if (tagPicker.TagsTypeFilter != null && tagPicker.TagsTypeFilter.Contains(tagType))
                 {
                     CustomMessageBox.Show(string.Format(StringTable.Pena_InvalidType, tagType));
                     tagPicker.Focus();
-                    // Setting DialogResult to false closes the dialog as cancelled, so the refused
-                    // choice is not kept.
-                    DialogResult = false;
+                    // The dialog stays open without a result, so the refused tag can be corrected
+                    // and the other edits are kept.
                     return;
                 }
             }
