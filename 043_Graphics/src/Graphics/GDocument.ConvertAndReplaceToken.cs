@@ -26,6 +26,10 @@ namespace Graphics
 
             for (int i = 0; i < csToJsStructure.Count; i++)
             {
+                // An entry with null JsCode is left as it is, as the other conversion steps do.
+                if (csToJsStructure[i].JsCode == null)
+                    continue;
+
                 // Runs before the GetKey("val") rewrite. The quoted form it leaves is then turned
                 // into the unquoted GetKey(val).
                 if (csToJsStructure[i].JsCode.Contains("val.Value"))
@@ -45,7 +49,7 @@ namespace Graphics
                     csToJsStructure[i].JsCode = csToJsStructure[i].JsCode.Replace("\"{=INDEX=}\"", "(this.parentNode != undefined && this.parentNode.rowIndex != undefined ? this.parentNode.rowIndex : rowIndex)");
                 }
 
-                // Every entry gets this prefix, whether or not any replacement matched.
+                // Every entry with JsCode gets this prefix, whether or not any replacement matched.
                 csToJsStructure[i].JsCode = "var $this = jQuery(this);\n" + csToJsStructure[i].JsCode;
             }
 
