@@ -81,9 +81,11 @@ namespace Graphics
                         indIf = code.IndexOf("ScriptTagValues[GetKey(", indStart);
                         if (indIf == -1)
                             break;
-                        // If ")]" is missing, IndexOf returns -1 and indEnd becomes 1. The scan
-                        // then restarts from near the start of the code.
+                        // If ")]" is missing, IndexOf returns -1 and indEnd becomes 1. No access
+                        // from here on is closed then, so the scan ends.
                         indEnd = code.IndexOf(")]", indIf) + 2;
+                        if (indEnd == 1)
+                            break;
 
                         bool tmpIsEqual = IsMissingOrAfterBracket(code, "==", indEnd);
                         bool tmpBiggerB = IsMissingOrAfterBracket(code, "<", indEnd);
@@ -125,6 +127,8 @@ namespace Graphics
                         if (indIf == -1)
                             break;
                         indEnd = code.IndexOf(")]", indIf) + 2;
+                        if (indEnd == 1)
+                            break;
 
                         bool tmpIsEqual = IsMissingOrAfterBracket(code, "==", indEnd);
                         bool tmpBiggerB = IsMissingOrAfterBracket(code, "<", indEnd);
