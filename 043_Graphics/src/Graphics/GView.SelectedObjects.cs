@@ -155,8 +155,8 @@ namespace Graphics
 
 
 
-            // Only true when the selection held exactly one object before this add. The method
-            // returns here, so the new object is never added and gets no outline.
+            // Only true when the selection held exactly one object before this add. That object
+            // is marked green, and the new object is still added below.
             if (this.m_oSelectedObjects.Count == 1)
             {
                 this.m_oSelectedObjects[0].SetStrokeMarker(Brushes.Green);
@@ -167,7 +167,6 @@ namespace Graphics
                 {
                     ObjectMouseDown(this.m_oSelectedObjects[0], null);
                 }
-                return;
             }
             else if (this.m_oSelectedObjects.Count > 1 && moreObjToSelect)
             {
