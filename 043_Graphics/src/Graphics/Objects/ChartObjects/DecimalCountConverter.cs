@@ -38,14 +38,15 @@ namespace Graphics.Objects.ChartObjects
                 return value;
 
             // Under a comma-decimal culture dots become commas before parsing, so "3.14159" parses
-            // there; with DecimalCount 2 it yields 3,14. Other cultures parse the text as it is.
+            // there; with DecimalCount 2 it yields 3,14. Under a dot-decimal culture a comma is
+            // parsed as the decimal separator in the same way, so "3,14159" yields 3.14.
             string stringValue = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == "," ? value.ToString().Replace(".", ",") : value.ToString();
             try
             {
                 double parsedValue = 0;
                 // Text that does not parse is returned as prepared above, dots swapped for commas
                 // only under a comma-decimal culture.
-                if (double.TryParse(stringValue, out parsedValue))
+                if (double.TryParse(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator == "." ? stringValue.Replace(",", ".") : stringValue, out parsedValue))
                 {
                     double roundedValue = Math.Round(parsedValue, DecimalCount);
                     stringValue = roundedValue.ToString();
