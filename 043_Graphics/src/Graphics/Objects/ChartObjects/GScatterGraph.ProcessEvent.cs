@@ -162,29 +162,35 @@ namespace Graphics.Objects.ChartObjects
 
             if (eventKind == "Vector_Index_Category")
             {
-                // A category change applies to the same position in every configured series, not
-                // only item.SerieNumber.
-                for (int serieIndex = 0; serieIndex < Config.Series.Count; serieIndex++)
+                // A category change applies to the same position in every configured series that
+                // the chart has, not only item.SerieNumber; a series with fewer points is skipped,
+                // as in the dynamic path above.
+                for (int serieIndex = 0; serieIndex < Config.Series.Count && serieIndex < _chart.Series.Count; serieIndex++)
                 {
                     if (isCategoryInteger)
                     {
                         ObservableCollection<KeyValuePair<double, double>> itemsSourceCategory = GetSeriesXyPoints(isCategoryInteger, serieIndex);
-                        UpdateNumericPoint(tpItem, serieIndex, pos, itemsSourceCategory, itemsSourceCategory[pos].Value);
+                        if (itemsSourceCategory.Count > pos)
+                            UpdateNumericPoint(tpItem, serieIndex, pos, itemsSourceCategory, itemsSourceCategory[pos].Value);
                     }
                     else
                     {
                         ObservableCollection<KeyValuePair<string, double>> itemsSourceValue = GetSeriesTextPoints(isCategoryInteger, serieIndex);
-                        UpdateTextPoint(tpItem, serieIndex, pos, itemsSourceValue, itemsSourceValue[pos].Value);
+                        if (itemsSourceValue.Count > pos)
+                            UpdateTextPoint(tpItem, serieIndex, pos, itemsSourceValue, itemsSourceValue[pos].Value);
                     }
                 }
                 return;
             }
 
+            // A series the chart does not have, or a position past its points, changes nothing.
+            if (_chart.Series.Count <= serieNumber)
+                return;
             ObservableCollection<KeyValuePair<string, double>> itemsSourceText = GetSeriesTextPoints(isCategoryInteger, serieNumber);
             ObservableCollection<KeyValuePair<double, double>> itemsSourceXy = GetSeriesXyPoints(isCategoryInteger, serieNumber);
-            if (isCategoryInteger)
+            if (isCategoryInteger && itemsSourceXy.Count > pos)
                 UpdateXyPoint(tpItem, serieNumber, pos, itemsSourceXy, itemsSourceXy[pos].Key);
-            else
+            else if (!isCategoryInteger && itemsSourceText.Count > pos)
                 updateDataPointCateg(tpItem, serieNumber, pos, itemsSourceText, itemsSourceText[pos].Key);
             UpdateSeriesMinMaxValues();
         }
