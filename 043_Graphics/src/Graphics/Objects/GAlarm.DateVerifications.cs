@@ -151,12 +151,12 @@ namespace Graphics.Objects
                 case 0:
                     this.SetAbsolutStartDate(dtStartDate);
                     break;
-                case 1:
+                case 2:
                     this.alarmConfiguration.AlarmDates.IndexCBStart = 2;
                     this.alarmConfiguration.AlarmDates.TagNameStartDate = startDate;
                     this.SetAbsolutStartDate(DateTime.Now);
                     break;
-                case 2:
+                case 1:
                     // Any existing start binding is released before the new one is made. This
                     // keeps one binding for the start at a time.
                     if (this.alarmConfiguration.AlarmDates.IndexCBStart == 1)
@@ -176,12 +176,12 @@ namespace Graphics.Objects
                 case 0:
                     this.SetAbsolutEndDate(dtEndDate);
                     break;
-                case 1:
+                case 2:
                     this.alarmConfiguration.AlarmDates.IndexCBEnd = 2;
                     this.alarmConfiguration.AlarmDates.TagNameEndDate = endDate;
                     this.SetAbsolutEndDate(DateTime.Now);
                     break;
-                case 2:
+                case 1:
                     // Any existing end binding is released before the new one is made, in the same
                     // way as for the start.
                     if (this.alarmConfiguration.AlarmDates.IndexCBEnd == 1)
