@@ -401,10 +401,9 @@ namespace Graphics
                 {
                     return X::GraphicFunction.MouseWhile;
                 }
-
-                return X::GraphicFunction.None;
             }
 
+            // A name that is no mouse event, such as the document's "OnOpen", is checked whole.
             sFunction = this.FunctionName;
 
             if (sFunction == "OnClose")
