@@ -196,12 +196,10 @@ namespace DatabaseEditor.DockableWindows
 		}
 
 		/// <summary>
-		/// Selected is invoked with no null check here, so this throws when nobody subscribed; with
-		/// subscribers they are called twice.
+		/// Raises Selected once, through OnSelected, and only when it has subscribers.
 		/// </summary>
 		public void OnSelected(BoolEventArgs e)
 		{
-			Selected(getPropertyForDoc(), null);
 			OnSelected();
 		}
 
