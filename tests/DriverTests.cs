@@ -96,5 +96,22 @@ namespace Tests
 			Assert.Equal("Line[2].Motors[3].Speed", engine.CombineWriteStructuresName("Line[2].Motors[0]", "Motors[3].Speed", 4));
 			Assert.Equal("Motors[3].Speed", engine.CombineWriteStructuresName("Motors[0]", "Motors[3].Speed", 4));
 		}
+
+		/// <summary>
+		/// A device driver document of the older form, loaded: its settings move into the document
+		/// properties, the device type among them.
+		/// </summary>
+		[Fact]
+		public void AnOlderDeviceDocumentKeepsItsTypeInTheDocumentProperties()
+		{
+			var doc = new DriverDocument { Type = DriverTypes.LOGICDRIVER, ABType = 1, ModelIndex = 2 };
+			var serializer = new System.Runtime.Serialization.DataContractSerializer(typeof(DriverDocument));
+			using var stream = new MemoryStream();
+			serializer.WriteObject(stream, doc);
+			stream.Position = 0;
+			var loaded = (DriverDocument)serializer.ReadObject(stream);
+			Assert.Equal("1", loaded.PropsDocument.Single(p => p.Name == "Type").Value);
+			Assert.Equal("2", loaded.PropsDocument.Single(p => p.Name == "Model").Value);
+		}
 	}
 }

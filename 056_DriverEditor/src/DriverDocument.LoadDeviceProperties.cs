@@ -138,8 +138,11 @@ namespace DriverEditor
             // TYPE
             if (abType != -1)
             {
-                // The type value is dropped here: it is reset without any property being added for
-                // it.
+                DriverDocumentProperty typeProp = new DriverDocumentProperty();
+                typeProp.Name = "Type";
+                typeProp.Type = "int";
+                typeProp.Value = abType.ToString();
+                propsDocument.Add(typeProp);
                 abType = -1;
             }
 

@@ -139,10 +139,15 @@ namespace DriverEditor
                 documentProperties.Add(p);
                 timeout = -1;
             }
-            // _abType is reset to -1 here but never written as a property, so its value does not
-            // reach documentProperties.
             if (_abType != -1)
             {
+                p = new Objects.Properties.DriverDocumentProperty();
+                p.Name = "Type";
+                {
+                    p.Type = "int";
+                    p.Value = _abType.ToString();
+                }
+                documentProperties.Add(p);
                 _abType = -1;
             }
             if (modelIndex != -1)
