@@ -772,7 +772,7 @@ namespace Editors.PropertyObjects
                                     {
                                         if (IntegerCat)
                                         {
-                                            this.InsertNumericValue(NumericCollection, (double)data[serieIndex][0], Convert.ToDouble(data[serieIndex][1]));
+                                            this.InsertNumericValue(NumericCollection, Convert.ToDouble(data[serieIndex][0]), Convert.ToDouble(data[serieIndex][1]));
                                         }
                                         else
                                         {
@@ -913,11 +913,11 @@ namespace Editors.PropertyObjects
                 }
 
                 // After the loop, serie holds the last series created. For a pie, it is bound to
-                // the shared collection that holds every slice, and it replaces the whole list, so
-                // exactly one PieSeries is returned.
+                // the shared collection that holds every slice (the numeric one with integer
+                // categories), and it replaces the whole list, so exactly one PieSeries is returned.
                 if (serie is PieSeries)
                 {
-                    serie.ItemsSource = collection;
+                    serie.ItemsSource = IntegerCat ? (System.Collections.IEnumerable)NumericCollection : collection;
                     serie.DependentValuePath = "Value";
                     serie.IndependentValuePath = "Key";
                     if (p.Count > 0)
