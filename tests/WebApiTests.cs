@@ -126,6 +126,16 @@ namespace Tests
 				Assert.Equal("[\"data\"]", await (await client.PostAsJsonAsync("SVFile/ReadAllLines", new { FilePath = "inside.txt" })).Content.ReadAsStringAsync());
 				await client.PostAsJsonAsync("ValleTor/ExportTagsByTimestamp", new { filePath = "export.csv", headers = new[] { "ts" }, tags = new string[0] });
 				Assert.Equal("ts", File.ReadAllText(Path.Combine(folder, "export.csv")).Trim());
+
+				// The same for the alarm export, which asks the gRPC server for the history (here of no tag).
+				GrpcServiceTests.WithServer(_ =>
+				{
+					string outsideCsv = Path.ChangeExtension(outside, ".csv");
+					Assert.Equal("false", client.PostAsJsonAsync("SVAlarms/ExportAlarmsToCsv", new { FilePath = outsideCsv }).Result.Content.ReadAsStringAsync().Result);
+					Assert.False(File.Exists(outsideCsv));
+					Assert.Equal("true", client.PostAsJsonAsync("SVAlarms/ExportAlarmsToCsv", new { FilePath = "alarms.csv" }).Result.Content.ReadAsStringAsync().Result);
+					Assert.True(File.Exists(Path.Combine(folder, "alarms.csv")));
+				});
 			}
 			finally
 			{

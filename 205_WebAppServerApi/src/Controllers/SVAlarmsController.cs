@@ -449,8 +449,8 @@ public class SVAlarmsController : ControllerBase
             end = DateTime.Now;
         }
 
-        return SVAlarms.ExportAlarmsToCsv(
-            model.FilePath,
+        return PathHelper.InFolder(Kernel.Helpers.Paths.ProjectPath, model.FilePath) is string path && SVAlarms.ExportAlarmsToCsv(
+            path,
             model.Tags,
             model.Groups,
             model.AlarmTypes,
