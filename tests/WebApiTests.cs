@@ -65,6 +65,16 @@ namespace Tests
 				var abs = await client.PostAsJsonAsync("SVMath/Abs", new { Value = -2.5 });
 				Assert.Equal("2.5", await abs.Content.ReadAsStringAsync());
 
+				// An e-sign check of a password counts against the page's login tries, as a login: once
+				// the project's login block is reached, even the right password is refused for a while.
+				ProjectSettingsHandler.CurrentProjectSetting.AddNewUser(new ConfigSuite.Security.User("Ann", "ann", "Secret#1"));
+				ProjectSettingsHandler.SecuritySettings.HasLoginBlocked = true;
+				var esign = new { User = "ann", Password = "Secret#1", CanESign = true, PageGuid = "page1" };
+				Assert.Equal("true", await (await client.PostAsJsonAsync("SVSecurity/ValidateEsign", esign)).Content.ReadAsStringAsync());
+				for (int i = 0; i < ProjectSettingsHandler.SecuritySettings.LoginBlockedTries; i++)
+					Assert.Equal("false", await (await client.PostAsJsonAsync("SVSecurity/ValidateEsign", esign with { Password = "wrong" })).Content.ReadAsStringAsync());
+				Assert.Equal("false", await (await client.PostAsJsonAsync("SVSecurity/ValidateEsign", esign)).Content.ReadAsStringAsync());
+
 				// A tag the project does not hold has no value: the answer is empty (204).
 				var unknown = await client.PostAsJsonAsync("Tag/ReadTag", new { property = "NoSuchTag;0" });
 				Assert.Equal(HttpStatusCode.NoContent, unknown.StatusCode);

@@ -363,7 +363,9 @@ namespace WebAppServerApi.Controllers
                     t.Join();
                 }
             }
-            if (!model.CanESign)
+            // The password is checked for a page and counts against its login tries, as login2.
+            var viewer = WebApiServer.getCurrentWebViewer(model.PageGuid);
+            if (!model.CanESign || viewer == null || viewer.IsLoginBlocked)
             {
                 if (ProjectSettingsHandler.AuditEnabled)
                 {
@@ -380,7 +382,7 @@ namespace WebAppServerApi.Controllers
             {
                 if (user.Login.Equals(model.User))
                 {
-                    var ret = user.IsPasswordCorrect(model.Password);
+                    var ret = CountLoginTry(viewer, user.IsPasswordCorrect(model.Password));
                     if (ProjectSettingsHandler.AuditEnabled)
                     {
                         if (ret)
@@ -401,7 +403,9 @@ namespace WebAppServerApi.Controllers
         [HttpPost("ValidateEsign")]
         public bool ValidateEsign([FromBody] ValidateEsignModel model)
         {
-            if (!model.CanESign)
+            // The password is checked for a page and counts against its login tries, as login2.
+            var viewer = WebApiServer.getCurrentWebViewer(model.PageGuid);
+            if (!model.CanESign || viewer == null || viewer.IsLoginBlocked)
             {
                 return false;
             }
@@ -415,7 +419,7 @@ namespace WebAppServerApi.Controllers
             {
                 if (user.Login.Equals(model.User))
                 {
-                    var ret = user.IsPasswordCorrect(model.Password);
+                    var ret = CountLoginTry(viewer, user.IsPasswordCorrect(model.Password));
                     return ret;
                 }
             }
@@ -425,7 +429,9 @@ namespace WebAppServerApi.Controllers
         [HttpPost("ValidateEsign1")]
         public bool ValidateEsign1([FromBody] ValidateEsignModel model)
         {
-            if (!model.CanESign)
+            // The password is checked for a page and counts against its login tries, as login2.
+            var viewer = WebApiServer.getCurrentWebViewer(model.PageGuid);
+            if (!model.CanESign || viewer == null || viewer.IsLoginBlocked)
             {
                 return false;
             }
@@ -439,11 +445,29 @@ namespace WebAppServerApi.Controllers
             {
                 if (user.Login.Equals(model.User))
                 {
-                    var ret = user.IsPasswordCorrect(model.Password);
+                    var ret = CountLoginTry(viewer, user.IsPasswordCorrect(model.Password));
                     return ret;
                 }
             }
             return false;
+        }
+
+        /// <summary>
+        /// Counts an e-sign password check on the page as login2 counts a login: a right password
+        /// starts the tries again, a wrong one adds one and blocks the page's logins and e-sign
+        /// checks once the project's login block tries are reached.
+        /// </summary>
+        private static bool CountLoginTry(WebViewer viewer, bool passwordCorrect)
+        {
+            if (passwordCorrect)
+                viewer.ResetLoginAttempts();
+            else
+            {
+                viewer.IncrementLoginAttempts();
+                if (viewer.ShouldBlockLogin)
+                    viewer.BlockLogin();
+            }
+            return passwordCorrect;
         }
 
         [HttpPost("GetObjectCanDoAction1")]

@@ -507,7 +507,9 @@ namespace WebAppServerApi.Controllers
 		public bool ValidateEsign([FromBody] Models.ValidateEsignModel model)
 		{
             List<ConfigSuite.Security.User> users;
-            if (model.CanESign)
+            // The password is checked for a page and counts against its login tries, as login2.
+            WebAppServerApi.Classes.WebViewer viewer = WebApiServer.getCurrentWebViewer(model.PageGuid);
+            if (model.CanESign && viewer != null && !viewer.IsLoginBlocked)
             {
                 if (Kernel.Tag.ViewerTagManager.IsRunning)
                 {
@@ -521,7 +523,7 @@ namespace WebAppServerApi.Controllers
                 {
                     if (user.Login.Equals(model.User))
                     {
-                        return user.IsPasswordCorrect(model.Password);
+                        return CountLoginTry(viewer, user.IsPasswordCorrect(model.Password));
                     }
                 }
             }
@@ -538,7 +540,9 @@ namespace WebAppServerApi.Controllers
 		public bool ValidateEsign1([FromBody] Models.ValidateEsignModel model)
 		{
             List<ConfigSuite.Security.User> users;
-            if (model.CanESign)
+            // The password is checked for a page and counts against its login tries, as login2.
+            WebAppServerApi.Classes.WebViewer viewer = WebApiServer.getCurrentWebViewer(model.PageGuid);
+            if (model.CanESign && viewer != null && !viewer.IsLoginBlocked)
             {
                 if (Kernel.Tag.ViewerTagManager.IsRunning)
                 {
@@ -552,11 +556,33 @@ namespace WebAppServerApi.Controllers
                 {
                     if (user.Login.Equals(model.User))
                     {
-                        return user.IsPasswordCorrect(model.Password);
+                        return CountLoginTry(viewer, user.IsPasswordCorrect(model.Password));
                     }
                 }
             }
             return false;
+		}
+
+		/// <summary>
+		/// Counts an e-sign password check on the page as login2 counts a login: a right password
+		/// starts the tries again, a wrong one adds one and blocks the page's logins and e-sign
+		/// checks once the project's login block tries are reached.
+		/// </summary>
+		private static bool CountLoginTry(WebAppServerApi.Classes.WebViewer viewer, bool passwordCorrect)
+		{
+            if (passwordCorrect)
+            {
+                viewer.ResetLoginAttempts();
+            }
+            else
+            {
+                viewer.IncrementLoginAttempts();
+                if (viewer.ShouldBlockLogin)
+                {
+                    viewer.BlockLogin();
+                }
+            }
+            return passwordCorrect;
 		}
 		
 		/// <summary>
