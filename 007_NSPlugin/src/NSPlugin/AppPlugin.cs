@@ -491,14 +491,18 @@ namespace NSPlugin
                     itemSize = itemSize + timestampName.Length * 2 + ServiceCommonTypes.Helpers.ServiceHelpers.GetObjectSize(items[i].Timestamp);
                 }
 
-                if (size + itemSize < 1500000)
+                // An item larger than the limit goes alone in a batch of its own.
+                if (size == 0 || size + itemSize < 1500000)
                 {
                     size = size + itemSize;
                     i++;
                     continue;
                 }
 
-                // the batch is full: send it and start a new one with the current item
+                // the batch is full: send it without the current item and start a new one with it
+                tagPropertieArray.Remove(valueName);
+                tagPropertieArray.Remove(qualityName);
+                tagPropertieArray.Remove(timestampName);
                 ViewerTagManager.ChangeTagProperty(tagPropertieArray);
                 tagPropertieArray = new Dictionary<string, object>();
                 size = 0;
