@@ -4,6 +4,7 @@ using Kernel.Engine;
 using Kernel.Helpers;
 using Kernel.Messages;
 using Kernel.Tag;
+using System.Reflection;
 using Xunit;
 using static Tests.NetDriversTests;
 using static Tests.TestProject;
@@ -67,6 +68,11 @@ namespace Tests
 
 				// Missing plug-in: a connection error on its status tag.
 				Assert.True(WaitFor(() => Int("MissingStatus") == -1));
+
+				// The plug-in's Read on the items its own GetPLCTags gives.
+				object plugin = Assembly.LoadFile(Path.Combine(Paths.InstallPath, OperatingSystem.IsLinux() ? "TordaLinExampleLnx.dll" : "TordaLinExample.dll")).CreateInstance("DorvaRex.Runtime");
+				plugin.GetType().GetMethod("Connect").Invoke(plugin, new object[] { null });
+				Assert.Equal(0, plugin.GetType().GetMethod("Read").Invoke(plugin, new[] { null, plugin.GetType().GetMethod("GetPLCTags").Invoke(plugin, null) }));
 			}
 			finally
 			{

@@ -232,6 +232,8 @@ namespace DorvaRex
             {
                 // Create the representation of the tag
                 DriverItem T1 = new DriverItem();
+                // One value slot, which Read fills
+                T1.Values = new List<object> { null };
 
                 // Add to items list
                 list.Add(T1);
@@ -241,8 +243,8 @@ namespace DorvaRex
             {
             }
 
-            // Items come back with Values left null, which Read's Values[0] assignment cannot
-            // handle until a list is supplied.
+            // Items come back with a one-element Values list, so Read's Values[0] assignment
+            // can fill it.
             return list;
         }
     }
