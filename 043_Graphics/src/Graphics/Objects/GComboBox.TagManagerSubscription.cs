@@ -99,7 +99,7 @@ namespace Graphics.Objects
                 // stay case-insensitive in effect. A null property means nothing is registered:
                 // any earlier registration for this key was already removed above, so a failed
                 // lookup also acts as an unsubscribe.
-                ITagProperty tagProperty = ViewerTagManager.GetDynamicVectorSize(tag);
+                ITagProperty tagProperty = ViewerTagManager.GetTagProperty(tag, true);
                 if (tagProperty == null)
                     return;
 
