@@ -19,16 +19,17 @@ namespace Graphics.Objects
                 string alignProperty;
                 string wrappingStyle;
 
-                // Any value other than Justify, Right or Center falls back to Left.
-                if (TextAlign.SelectedValue == "Justify")
+                // The index follows the option order Left, Center, Right, Justify (the shown
+                // option text is translated); any other index falls back to Left.
+                if (TextAlign.SelectedIndex == 3)
                 {
                     alignProperty = "Justify";
                 }
-                else if (TextAlign.SelectedValue == "Right")
+                else if (TextAlign.SelectedIndex == 2)
                 {
                     alignProperty = "Right";
                 }
-                else if (TextAlign.SelectedValue == "Center")
+                else if (TextAlign.SelectedIndex == 1)
                 {
                     alignProperty = "Center";
                 }
