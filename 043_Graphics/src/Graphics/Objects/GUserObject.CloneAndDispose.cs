@@ -203,10 +203,11 @@ namespace Graphics.Objects
 
                 if (tagEventMap != null)
                 {
-                    // Both the key and the value of each entry are disposed.
+                    // The tag properties are shared from the tag manager, so each event is only
+                    // unsubscribed from its property before the event is disposed.
                     foreach (var item in tagEventMap)
                     {
-                        item.Key.Dispose();
+                        item.Key.Subscribe(item.Value, false, false);
                         item.Value.Dispose();
                     }
 
