@@ -140,16 +140,23 @@ namespace Graphics.Objects
                         // OnViewUnloaded skips it.
                         if (MRL != null && MRL.SrcFile != null && !string.IsNullOrEmpty(MRL.SrcFile.CompleteFileName))
                         {
-                            (videoView as VideoView).MediaPlayer = mediaPlayer;
+                            // The view's MediaPlayer is a property of a WPF control, so it is set
+                            // on the view's own thread; the player itself is set up here directly.
+                            VideoView view = (VideoView)videoView;
+                            MediaPlayer player = mediaPlayer;
+                            ((System.Windows.Threading.Dispatcher)DispatcherObject).BeginInvoke(new Action(() =>
+                            {
+                                view.MediaPlayer = player;
+                            }), null);
                             // The stored file name is overwritten in place, so the "%23" to "#"
                             // and "%21" to "$" replacement is applied to the configured value
                             // itself before it becomes a Uri.
                             MRL.SrcFile.CompleteFileName = MRL.SrcFile.CompleteFileName.Replace("%23", "#").Replace("%21", "$");
-                            (videoView as VideoView).MediaPlayer.Media = new Media(libVlc, new Uri(MRL.SrcFile.CompleteFileName));
+                            mediaPlayer.Media = new Media(libVlc, new Uri(MRL.SrcFile.CompleteFileName));
 
-                            (videoView as VideoView).MediaPlayer.EnableHardwareDecoding = true;
-                            (videoView as VideoView).MediaPlayer.EnableMouseInput = false;
-                            (videoView as VideoView).MediaPlayer.EnableKeyInput = false;
+                            mediaPlayer.EnableHardwareDecoding = true;
+                            mediaPlayer.EnableMouseInput = false;
+                            mediaPlayer.EnableKeyInput = false;
                             mediaPlayer.Play();
                         }
                     }
