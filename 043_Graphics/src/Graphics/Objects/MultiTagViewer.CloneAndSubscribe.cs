@@ -193,12 +193,22 @@ namespace Graphics.Objects
                             // with StartIndex 5 the first row subscribes under index 5.
                             int p = config.ColumnsFields.IndexOf(row.Current.Value.MultiTagItem);
                             SubscribeTag(e, activate, item, this, p.ToString(), c + Config.StartIndex);
-                            // Handlers are unregistered on every pass, whether activating or not,
-                            // so no handler is left registered twice.
-                            row.Current.Value.UnregisterOnPropertyChanged(HandlePropertyChanged);
-                            row.Current.Value.UnregisterOnGetGridCellEvent(FindCellForItem);
-                            row.Current.Value.UnregisterOnUpdateTextBoxEvent(UpdateCurrentCellForRow);
-                            row.Current.Value.unhookOnPropertyChanged();
+                            // Activating registers the item handlers (registering again replaces the
+                            // earlier one, so none is left registered twice); deactivating removes
+                            // them and unhooks the item.
+                            if (activate)
+                            {
+                                row.Current.Value.RegisterOnPropertyChanged(HandlePropertyChanged);
+                                row.Current.Value.RegisterOnUpdateTextBoxEvent(UpdateCurrentCellForRow);
+                                row.Current.Value.RegisterOnGetGridCellEvent(FindCellForItem);
+                            }
+                            else
+                            {
+                                row.Current.Value.UnregisterOnPropertyChanged(HandlePropertyChanged);
+                                row.Current.Value.UnregisterOnGetGridCellEvent(FindCellForItem);
+                                row.Current.Value.UnregisterOnUpdateTextBoxEvent(UpdateCurrentCellForRow);
+                                row.Current.Value.unhookOnPropertyChanged();
+                            }
                         }
                     }
                 }
