@@ -110,6 +110,9 @@ namespace Graphics.Objects
                 sb.Append("\t\t}\n\n");
 
                 sb.AppendFormat("\t\t#div{0} table thead tr th {{\n", Name.Text);
+                // This fixed background comes first in the rule, so the HeaderBackground value
+                // written after it takes precedence.
+                sb.Append("\t\t\tbackground: rgb(248, 248, 255);\n");
                 // The header background is sized for a 20px-high band instead of the object's full
                 // height.
                 sb.AppendFormat("\t\t\t{0};\n", HeaderBackground.GetHTML("background", Size._Width, 20, ParentDocument?.WebRelativePath));
@@ -117,9 +120,6 @@ namespace Graphics.Objects
                 sb.AppendFormat("\t\t\theight: {0}px !important;\n", fontsize);
                 sb.Append("\t\t\tborder-right: solid 1.5px lightgrey;\n");
                 sb.Append("\t\t\tborder-bottom: solid 2px lightgrey;\n");
-                // This later background declaration in the same rule takes precedence over the
-                // HeaderBackground value written above.
-                sb.Append("\t\t\tbackground: rgb(248, 248, 255);\n");
                 sb.Append("\t\t}\n\n");
 
                 sb.AppendFormat("\t\t#div{0} table tbody tr td,\n", Name.Text);
