@@ -157,19 +157,18 @@ namespace Graphics.Objects.Properties
             if (Enumeration.HasValue && Enumeration.Value && a.EnumerationAlarm != null)
             {
                 // The enumeration alarm goes under key 512. The bits for 128 and 256 are not used
-                // here, so a new kind can take either of them without colliding. Each path here
-                // inserts "Enumeration." between the Type and the field name, unlike the other
-                // kinds.
-                alarmProperties.Add(512, new List<GAlarmTagProperty> { new GAlarmTagProperty(a.GetPropertyIndex (a.EnumerationAlarm.Type + "Enumeration.State"), "State", false, true),
-                                                                   new GAlarmTagProperty(a.GetPropertyIndex (a.EnumerationAlarm.Type + "Enumeration.LastState"), "LastState", false, true),
-                                                                   new GAlarmTagProperty(a.GetPropertyIndex (a.EnumerationAlarm.Type + "Enumeration.StartTime"), "StartTime", false, true),
-                                                                   new GAlarmTagProperty(a.GetPropertyIndex (a.EnumerationAlarm.Type + "Enumeration.ReturnTime"), "ReturnTime", false, true),
-                                                                   new GAlarmTagProperty(a.GetPropertyIndex (a.EnumerationAlarm.Type + "Enumeration.AckTime"), "AckTime", false, true),
-                                                                   new GAlarmTagProperty(a.GetPropertyIndex (a.EnumerationAlarm.Type + "Enumeration.Ack"), "Ack", false, true),
-                                                                   new GAlarmTagProperty(a.GetPropertyIndex (a.EnumerationAlarm.Type + "Enumeration.Group"), "Group", true, true),
-                                                                   new GAlarmTagProperty(a.GetPropertyIndex (a.EnumerationAlarm.Type + "Enumeration.Priority"), "Priority", true, false),
-                                                                   new GAlarmTagProperty(a.GetPropertyIndex (a.EnumerationAlarm.Type + "Enumeration.Message"), "Message", true, false),
-                                                                   new GAlarmTagProperty(a.GetPropertyIndex (a.EnumerationAlarm.Type + "Enumeration.IsEnabled"), "IsEnabled", true, false)});
+                // here, so a new kind can take either of them without colliding. Its paths are
+                // built from EnumerationAlarm.Type like the other kinds.
+                alarmProperties.Add(512, new List<GAlarmTagProperty> { new GAlarmTagProperty(a.GetPropertyIndex (a.EnumerationAlarm.Type + ".State"), "State", false, true),
+                                                                   new GAlarmTagProperty(a.GetPropertyIndex (a.EnumerationAlarm.Type + ".LastState"), "LastState", false, true),
+                                                                   new GAlarmTagProperty(a.GetPropertyIndex (a.EnumerationAlarm.Type + ".StartTime"), "StartTime", false, true),
+                                                                   new GAlarmTagProperty(a.GetPropertyIndex (a.EnumerationAlarm.Type + ".ReturnTime"), "ReturnTime", false, true),
+                                                                   new GAlarmTagProperty(a.GetPropertyIndex (a.EnumerationAlarm.Type + ".AckTime"), "AckTime", false, true),
+                                                                   new GAlarmTagProperty(a.GetPropertyIndex (a.EnumerationAlarm.Type + ".Ack"), "Ack", false, true),
+                                                                   new GAlarmTagProperty(a.GetPropertyIndex (a.EnumerationAlarm.Type + ".Group"), "Group", true, true),
+                                                                   new GAlarmTagProperty(a.GetPropertyIndex (a.EnumerationAlarm.Type + ".Priority"), "Priority", true, false),
+                                                                   new GAlarmTagProperty(a.GetPropertyIndex (a.EnumerationAlarm.Type + ".Message"), "Message", true, false),
+                                                                   new GAlarmTagProperty(a.GetPropertyIndex (a.EnumerationAlarm.Type + ".IsEnabled"), "IsEnabled", true, false)});
             }
         }
     }
