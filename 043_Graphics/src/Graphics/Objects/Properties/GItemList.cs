@@ -238,10 +238,11 @@ namespace Graphics.Objects.Properties {
         void OnBeingDeserialized(StreamingContext context) {
             if (showItems != null && itemCreator != null) {
                 if (showItems.Value && !String.IsNullOrEmpty(itemCreator.Text) && !ConfigSuite.RuntimeConfiguration.Program.IsRuntime) {
-                    // '@' characters are removed before the tags are enumerated. One item is added
-                    // for each tag, and the loop stops at the first tag that reports an error.
-                    // Each new header gets the unstripped creator text.
-                    GeneralTagEnumerator gtglList = new GeneralTagEnumerator(itemCreator.Text.Replace('@'.ToString(), ""), null);
+                    // The creator text lists its tags separated by ';', as the list and combo box
+                    // texts do. '@' characters are removed and one is put back before each part, so
+                    // every tag is enumerated. One item is added for each tag, with that tag as its
+                    // header, and the loop stops at the first tag that reports an error.
+                    GeneralTagEnumerator gtglList = new GeneralTagEnumerator("@" + String.Join(";@", itemCreator.Text.Replace('@'.ToString(), "").Split(';')), null);
                     KeyValuePair<EnumTagStringErrors, string> enumTagError;
                     while (gtglList.MoveNext()) {
                         enumTagError = gtglList.Current.ErrorCode;
@@ -249,7 +250,7 @@ namespace Graphics.Objects.Properties {
                             break;
 
                         Items.Add(new GItem());
-                        Items[Items.Count - 1].Header.Expression = itemCreator.Text;
+                        Items[Items.Count - 1].Header.Expression = gtglList.Current.TagFull;
                     }
                     gtglList.Dispose();
                     gtglList = null;
