@@ -74,9 +74,9 @@ namespace Graphics.Objects.Trend
                         // reassignment of the screen tag reaches this pen.
                         this.CompiledObject.RegisterOnScreenTagChanged(new ScreenTagChangedHandler(this.OnScreenTagChanged));
                         this.CompiledObject.RegisterOnScreenTagChanging(new ScreenTagChangingHandler(this.OnScreenTagChanging));
-                        // The wrapper is looked up without the "_Name" suffix, while the value is
-                        // read with it.
-                        Kernel.Tag.ScriptTagWrapper screenTagWrapper = this.CompiledObject.getScreenTag(screenTagName.Replace("_Name", ""));
+                        // The wrapper is looked up by the bare screen-tag name (no '#', no member
+                        // path), while the value is read with the full "#<name>._Name" form.
+                        Kernel.Tag.ScriptTagWrapper screenTagWrapper = this.CompiledObject.getScreenTag(screenTagName.Split('.')[0].Replace("#", ""));
                         // Empty when the screen tag does not exist, so the lookup below searches
                         // for "@" alone.
                         string text = "";
