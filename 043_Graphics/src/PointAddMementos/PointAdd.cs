@@ -116,9 +116,9 @@ namespace PointAddMementos
       var currentTranlateTransform = new TranslateTransform();
       currentTranlateTransform.X = ((AbstractGObjectWithPoints)targetObject).GAngle.TranslateOffsetX;
       currentTranlateTransform.Y = ((AbstractGObjectWithPoints)targetObject).GAngle.TranslateOffsetY;
-      // The opposite step does not carry the child name, so undo of a point in a grouped shape
-      // addresses the group.
-      var currentState = new RemovePointMemento(m_objectIndex, m_chainedObjectIndex, m_removedPointPosition, currentLocation, currentTranlateTransform);
+      // The opposite step carries the same child name, so undo of a point in a grouped shape
+      // addresses that shape again.
+      var currentState = new RemovePointMemento(m_objectIndex, (string)m_graphicObjectName, m_chainedObjectIndex, m_removedPointPosition, currentLocation, currentTranlateTransform);
 
       // do not change history and geometry immediatelly
       targetObject.Location.Top.InUndoRedo = true;

@@ -117,9 +117,9 @@ namespace RemovePointUndo
       var currentTranlateTransform = new TranslateTransform();
       currentTranlateTransform.X = ((AbstractGObjectWithPoints)targetObject).GAngle.TranslateOffsetX;
       currentTranlateTransform.Y = ((AbstractGObjectWithPoints)targetObject).GAngle.TranslateOffsetY;
-      // The opposite step is built without the child name, so redo of a shape nested in a group
-      // addresses the group itself.
-      var currentState = new PointAdd(m_objectIndex, m_chainedObjectIndex, m_removedPointPosition, currentLocation, currentTranlateTransform);
+      // The opposite step carries the same child name, so redo of a shape nested in a group
+      // addresses that shape again.
+      var currentState = new PointAdd(m_objectIndex, (string)m_graphicObjectName, m_chainedObjectIndex, m_removedPointPosition, currentLocation, currentTranlateTransform);
 
       // do not change history and geometry immediatelly
       targetObject.Location.Top.InUndoRedo = true;
