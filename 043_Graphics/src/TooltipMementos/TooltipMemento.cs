@@ -38,6 +38,10 @@ namespace TooltipMementos
       // Crazy! Mais c'est parce qu'il faut retrouver la variable
       // qui est dynamique !
       IGraphicObject obj = (IGraphicObject)objsList[_objId];
+      if (obj is GGrouping && !string.IsNullOrEmpty(_grpName))
+      {
+        obj = ((GGrouping)obj).FindChildByName(_grpName);
+      }
       if (obj == null)
       {
         return null;
