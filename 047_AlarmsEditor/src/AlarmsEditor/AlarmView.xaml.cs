@@ -108,8 +108,8 @@ namespace AlarmsEditor
             // The combo boxes start from the document's stored values, and the current alarm type
             // is kept as the saved type.
             this.cbAlarmType.SelectedIndex = this.document.AlarmType;
-            this.cbConnItem.SelectedItem = this.document.DatabaseConnection;
             this.cbConnItem.ItemsSource = this.document.ConnectionItems;
+            this.cbConnItem.SelectedItem = this.document.DatabaseConnection;
             this.document.AlarmTypeSaved = this.document.AlarmType;
             // Alarm type index 0 hides the connection choice and its label. Every other index
             // shows them.
