@@ -69,6 +69,31 @@ namespace Tests
 			}
 		}
 
+		/// <summary>
+		/// An alarm that returned and was acknowledged is raised again, unacknowledged, when its
+		/// condition comes back before the next check clears it.
+		/// </summary>
+		[Fact]
+		public void AReturnedAndAcknowledgedAlarmIsRaisedAgainWhenItsConditionComesBack()
+		{
+			try
+			{
+				StartRuntime("Level");
+				TagManager.EnableHi("Level", 10);
+				ITagProperty level = TagManager.GetRuntimeTagPropertyFromTagName("Level");
+				level.Value = 15;
+				level.Value = 3;
+				TagManager.Ack("Level", null);
+				Assert.Equal(nameof(EnumAlarmState.ReturnedAck), TagManager.GetTagAlarmStatus("Level", "Hi"));
+				level.Value = 15;
+				Assert.Equal(nameof(EnumAlarmState.ActiveUnack), TagManager.GetTagAlarmStatus("Level", "Hi"));
+			}
+			finally
+			{
+				CloseRuntime();
+			}
+		}
+
 		[Fact]
 		public void SavingTheHistoryOfATagAlreadyInTheDocumentTakesTheAlarmsNowEnabledOnIt()
 		{

@@ -469,9 +469,8 @@ namespace Kernel.Alarm
         /// <summary>
         /// Alarm state machine driven by the current condition. None (normal) and ReturnedUnack move
         /// to ActiveUnack on activation; the Active states move to Returned on clearing. From
-        /// ReturnedAck, clearing goes back to None, and reactivation happens only if the last
-        /// recorded state was ActiveAck. AlarmState and LastAlarmState must exist
-        /// before this is called.
+        /// ReturnedAck, clearing goes back to None and reactivation moves to ActiveUnack too.
+        /// AlarmState and LastAlarmState must exist before this is called.
         /// </summary>
         protected virtual void setAlarm(bool active, string value = null)
         {
@@ -499,7 +498,7 @@ namespace Kernel.Alarm
             {
                 if (!active)
                     SetAlarmPropsReturned(EnumAlarmState.None, value);
-                else if (LastAlarmState.ValueInt == (int)EnumAlarmState.ActiveAck)
+                else
                     SetAlarmPropsActive(value);
             }
         }
@@ -517,8 +516,7 @@ namespace Kernel.Alarm
             TagValue = value;
             // The state goes last: its change tells the engine, which reads the times set above.
             AlarmState.ValueInt = (int)EnumAlarmState.ActiveUnack;
-            // LastAlarmState mirrors the state just written. The ReturnedAck branch of setAlarm
-            // relies on it.
+            // LastAlarmState mirrors the state just written.
             LastAlarmState.ValueInt = AlarmState.ValueInt;
         }
         /// <summary>
