@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Globalization;
 using ConfigSuite.Internationalization;
 using ConfigSuite.ProjectSettings;
 using ConfigSuite.Security;
@@ -277,6 +278,34 @@ namespace Tests
 			rows = FileHelper.GetCsvValues(file, ";", false, ref errors, "Country == Norway", types, headers);
 			Assert.Equal(new[] { "Oslo" }, rows.Select(r => r[0]));
 			Assert.Equal("", errors);
+		}
+
+		/// <summary>
+		/// A script writes the text "1.5" to a Float tag on a station whose culture has a decimal
+		/// comma: the dot is the decimal point there too, as is the comma.
+		/// </summary>
+		[Fact]
+		public void AScriptTextWithADecimalPointKeepsItsValueUnderADecimalCommaCulture()
+		{
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			try
+			{
+				NewProject();
+				CreateTags();
+				Assert.True(TagManager.CreateTag("Plant", "Setpoint", "Float"));
+				LoadRuntime();
+				ITagProperty setpoint = TagManager.GetRuntimeTagPropertyFromTagName("Setpoint");
+				CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+				setpoint.ValueScript = "1.5";
+				Assert.Equal(1.5, setpoint.ValueReal);
+				setpoint.ValueScript = "2,5";
+				Assert.Equal(2.5, setpoint.ValueReal);
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+				CloseRuntime();
+			}
 		}
 	}
 }

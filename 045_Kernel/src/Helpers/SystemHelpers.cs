@@ -397,11 +397,11 @@ namespace Kernel.Helpers
         public static double ConvertToDouble(string input)
         {
             double result;
-            // The current culture is tried first, so an input that is valid in both cultures takes
-            // its current-culture meaning. Under a "," decimal culture with NumberStyles.Any,
-            // "1.5" parses as 15, with the dot read as a group separator, and the invariant parse
-            // is never reached.
-            if (double.TryParse(input, NumberStyles.Any, CultureInfo.CurrentCulture, out result))
+            // The current culture is tried first, without group separators, so an input that is
+            // valid in both cultures takes its current-culture meaning. Under a "," decimal
+            // culture "1,5" parses there as 1.5, and "1.5" fails there and is read by the
+            // invariant parse as 1.5 rather than as 15.
+            if (double.TryParse(input, NumberStyles.Float, CultureInfo.CurrentCulture, out result))
             {
                 return (result);
             }
