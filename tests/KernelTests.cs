@@ -307,5 +307,29 @@ namespace Tests
 				CloseRuntime();
 			}
 		}
+
+		/// <summary>
+		/// A dynamic tag made as a script's SVTags.CreateDynamicTag makes it: its first element is a
+		/// tag of its own, not the sample the next elements are copied from, so what is set on it
+		/// stays on it.
+		/// </summary>
+		[Fact]
+		public void TheFirstElementOfANewDynamicTagStandsApartFromTheNextOnes()
+		{
+			try
+			{
+				StartRuntime("Level");
+				Assert.True(TagManager.CreateDynamicTag("Plant", "Queue", "String"));
+				var queue = (DynamicVector)TagManager.GetManager("Plant", false, false).Get("Queue");
+				((ITag)queue[0]).Description.Value = "Inlet";
+				var added = (ITag)TagManager.AddTagToDynamicVector(queue, false, false, false);
+				Assert.Equal("", added.Description.ValueString);
+				Assert.Equal("Inlet", ((ITag)queue[0]).Description.ValueString);
+			}
+			finally
+			{
+				CloseRuntime();
+			}
+		}
 	}
 }

@@ -44,9 +44,11 @@ namespace Kernel.Tag
         {
             SetName(oldTag.GetParent(), oldTag.AtomicName);
 
+            // Each slot gets its own new tag, apart from the sample that added elements are
+            // cloned from.
             for (int index = 0; index < nSize1; index++)
             {
-                this[index] = getSample();
+                this[index] = TagFactory.CreateTag(sType) as AbstractTypeString;
             }
         }
 
