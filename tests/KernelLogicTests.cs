@@ -135,5 +135,14 @@ namespace Tests
 				CloseRuntime();
 			}
 		}
+
+		/// <summary>A unit with parameters made for a service is named after it and has no parent object.</summary>
+		[Fact]
+		public void AUnitWithParametersForAServiceIsNamedAfterIt()
+		{
+			var unit = (GLogicalUnit)new LogicalFactory().CreateUnitWithParameters("Pump", "(ref object val, int index)");
+			Assert.Equal("Pump", unit.FunctionName);
+			Assert.Equal("", unit.ParentObjectName);
+		}
 	}
 }

@@ -174,7 +174,7 @@ namespace Kernel.Logic
 		}
 		public ILogicalUnit CreateUnitWithParameters(string serviceName, string parameters)
 		{
-			var u = new GLogicalUnitItem(serviceName);
+			var u = new GLogicalUnitItem("", serviceName);
 			// Each comma-separated entry must hold at least two space-separated words, for example
 			// "(int count)" trimmed to "int count", which adds "int" and then "count". An entry
 			// with a single word makes the index 1 lookup throw IndexOutOfRangeException.
