@@ -255,8 +255,9 @@ namespace Kernel.Alarm
             AlarmType = alarmItem.AlarmType;
 
             // Copying through the getters of the source and the setters here stores the source's
-            // zoned dates, not its raw ones. The getters of this item then shift them again
-            // through TimeZoneHelper.
+            // zoned dates, not its raw ones. The getters of this item pass them through
+            // TimeZoneHelper again, which leaves a date it has already shifted as it is (its Kind
+            // marks it), so they read the same times as the source.
             StartTimeDate = alarmItem.StartTimeDate;
             // A source that reports null for its return or ack time stores null here, so the
             // MinValue check in the getter is not reached through this copy.

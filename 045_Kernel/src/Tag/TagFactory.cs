@@ -191,9 +191,8 @@ namespace Kernel.Tag
         {
             get
             {
-                // This is the list TagManager.UDTList returns, so the inserts below change it in
-                // place; each read of TagTypes adds the five basic names again, e.g. two reads
-                // give ten extra entries.
+                // TagManager.UDTList builds a new list on every read, so the basic names are put
+                // in front of that copy only and every read gives them once.
                 System.Collections.Generic.IList<string> vr = TagManager.UDTList;
                 vr.Insert(0, "DateTime");
                 vr.Insert(0, "String");
@@ -210,8 +209,7 @@ namespace Kernel.Tag
             get
             {
                 System.Collections.Generic.IList<string> vr = TagTypes;
-                // Same rule: this inserts into the list TagTypes returned, so "Generic" is added
-                // to that list on every read and the basic names are added again through TagTypes.
+                // "Generic" goes in front of the new list TagTypes returned.
                 vr.Insert(0, "Generic");
 
                 return vr;
