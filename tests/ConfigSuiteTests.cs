@@ -122,5 +122,18 @@ namespace Tests
 				ProjectSettingsHandler.CloseProjectSettings(false);
 			}
 		}
+
+		/// <summary>A save whose backup copy fails (here a folder stands at the backup's name) leaves the next save free to write.</summary>
+		[Fact]
+		public void ASaveAfterAFailedBackupIsWritten()
+		{
+			string folder = Path.GetDirectoryName(typeof(Config).Assembly.Location);
+			Directory.CreateDirectory(Path.Combine(folder, "appsettings_cloned.json"));
+			try { Config.SetConfigurationValue("TimeFormat", "12H"); }
+			finally { Directory.Delete(Path.Combine(folder, "appsettings_cloned.json")); }
+			Config.SetConfigurationValue("TimeFormat", "24H");
+			try { Assert.Contains("\"TimeFormat\": \"24H\"", File.ReadAllText(Path.Combine(folder, "appsettings.json"))); }
+			finally { Config.SetConfigurationValue("TimeFormat", "12H"); }
+		}
 	}
 }

@@ -270,13 +270,13 @@ namespace ConfigSuite.Configuration
 				return;
 			}
 
-			_isConfigurationLogged = true;
 			if (File.Exists(Path.Combine(_configurationPath, "appsettings.json")))
 			{
 				// Backup of the current file, overwritten on every save, so it holds only the
 				// state from just before this write.
 				File.Copy(Path.Combine(_configurationPath, "appsettings.json"), Path.Combine(_configurationPath, "appsettings_cloned.json"), true);
 			}
+			_isConfigurationLogged = true;
 
 			try
 			{
