@@ -164,5 +164,25 @@ namespace Tests
 				CloseRuntime();
 			}
 		}
+
+		/// <summary>Taking over as master (SwitchOver) writes MachineIP and ActiveMachine as the start does: the IP, and IP/machine name.</summary>
+		[Fact]
+		public void TakingOverAsMasterSetsTheMachineTagsAsTheStartDoes()
+		{
+			var runtime = new RunTimeManager();
+			try
+			{
+				StartRuntime();
+				TagManager.CreateSystemTags();
+				typeof(RunTimeManager).GetMethod("SwitchOver", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(runtime, new object[] { new Kernel.ProjectInfo.ProjectInfo(), true });
+				string ip = NetworkHelper.GetRedundancyLocalIp();
+				Assert.Equal(ip, TagManager.GetSystemTag("MachineIP").Value.Value?.ToString());
+				Assert.Equal(ip + "/" + Environment.MachineName, TagManager.GetSystemTag("ActiveMachine").Value.Value?.ToString());
+			}
+			finally
+			{
+				CloseRuntime();
+			}
+		}
 	}
 }

@@ -85,12 +85,12 @@ namespace SharedRunTimeLibrary
 						t = TagManager.GetSystemTag("MachineIP");
 						if (t != null)
 						{
-								t.Value.Value = string.Format("{0}/{1}", localip, System.Environment.MachineName);
+								t.Value.Value = string.Format("{0}", localip);
 						}
 						t = TagManager.GetSystemTag("ActiveMachine");
 						if (t != null)
 						{
-								t.Value.Value = string.Format("{0}", localip);
+								t.Value.Value = string.Format("{0}/{1}", localip, System.Environment.MachineName);
 						}
 
 						t = TagManager.GetSystemTag("RedundancyActivated");
