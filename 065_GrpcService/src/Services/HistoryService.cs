@@ -34,6 +34,9 @@ namespace GrpcService.Services
         private static byte[] readBufferTags;
         private static MemoryStream streamTags;
 
+        private static readonly object _lockHist = new object();
+        private static readonly object _lockTagsHist = new object();
+
         public HistoryService(ILogger<HistoryService> logger)
         {
             culture = Thread.CurrentThread.CurrentCulture;
@@ -44,6 +47,7 @@ namespace GrpcService.Services
         {
 
             bool hasInitialized = false;
+            lock (_lockHist)
             try
             {
                 if (streamGet != null)
@@ -84,15 +88,19 @@ namespace GrpcService.Services
 
         public override Task<ReadGetTagHistoryReply> ReadGetTagHistory(ReadGetTagHistoryRequest request, ServerCallContext context)
         {
-            byte[] buffer = ReadGetTagHistory();
-            return Task.FromResult(buffer == null ? new ReadGetTagHistoryReply() : new ReadGetTagHistoryReply()
+            lock (_lockHist)
             {
-                FileBytes = ByteString.CopyFrom(buffer)
-            });
+                byte[] buffer = ReadGetTagHistory();
+                return Task.FromResult(buffer == null ? new ReadGetTagHistoryReply() : new ReadGetTagHistoryReply()
+                {
+                    FileBytes = ByteString.CopyFrom(buffer)
+                });
+            }
         }
 
         public override Task<FinalizeGetTagHistoryReply> FinalizeGetTagHistory(FinalizeGetTagHistoryRequest request, ServerCallContext context)
         {
+            lock (_lockHist)
             if (streamGet != null)
             {
                 streamGet.Flush();
@@ -108,6 +116,7 @@ namespace GrpcService.Services
         public override Task<InitializeGetTagsHistoryReply> InitializeGetTagsHistory(InitializeGetTagsHistoryRequest request, ServerCallContext context)
         {
             bool hasInitialized = false;
+            lock (_lockTagsHist)
             try
             {
                 if (streamTags != null)
@@ -144,15 +153,19 @@ namespace GrpcService.Services
 
         public override Task<ReadGetTagsHistoryReply> ReadGetTagsHistory(ReadGetTagsHistoryRequest request, ServerCallContext context)
         {
-            byte[] buffer = ReadGetTagsHistory();
-            return Task.FromResult(buffer == null ? new ReadGetTagsHistoryReply() : new ReadGetTagsHistoryReply()
+            lock (_lockTagsHist)
             {
-                FileBytes = ByteString.CopyFrom(buffer)
-            });
+                byte[] buffer = ReadGetTagsHistory();
+                return Task.FromResult(buffer == null ? new ReadGetTagsHistoryReply() : new ReadGetTagsHistoryReply()
+                {
+                    FileBytes = ByteString.CopyFrom(buffer)
+                });
+            }
         }
 
         public override Task<FinalizeGetTagsHistoryReply> FinalizeGetTagsHistory(FinalizeGetTagsHistoryRequest request, ServerCallContext context)
         {
+            lock (_lockTagsHist)
             if (streamTags != null)
             {
                 streamTags.Flush();
@@ -169,6 +182,8 @@ namespace GrpcService.Services
         {
             int bytesRead;
 
+            lock (_lockTagsHist)
+            {
             if (streamTags == null)
             {
                 return null;
@@ -189,6 +204,7 @@ namespace GrpcService.Services
             readBufferTags[1] = (byte)(bytesRead & 0xFF);
 
             return readBufferTags;
+            }
         }
 
         public override Task<LoadHistoryToTagReply> LoadHistoryToTag(LoadHistoryToTagRequest request, ServerCallContext context)
@@ -218,6 +234,8 @@ namespace GrpcService.Services
         {
             int bytesRead;
 
+            lock (_lockHist)
+            {
             if (streamGet == null)
             {
                 return null;
@@ -238,6 +256,7 @@ namespace GrpcService.Services
             readBufferGet[1] = (byte)(bytesRead & 0xFF);
 
             return readBufferGet;
+            }
         }
 
         public HistoryItem[] getTagHistory(string tagName, DateTime start, DateTime end, long interval)
