@@ -188,14 +188,14 @@ namespace HistoryEngine
     {
       if (SavedDocuments == null)
         return;
-      // The lookup runs before the lock is taken, so it skips downsampled entries and may miss
-      // changes made by another thread in the meantime.
-      HistoryDocument historyDocument = SavedDocuments.FirstOrDefault((obj) => (obj.Alias == doc.Alias) && (!obj.IsDataRepresentationDownsampled));
       List<HistoryDocument> activeDocList = SavedDocuments;
       bool lockTaken = false;
       try
       {
         Monitor.Enter(activeDocList, ref lockTaken);
+        // The lookup runs under the lock, so it skips downsampled entries and sees no change made
+        // by another thread while it searches.
+        HistoryDocument historyDocument = SavedDocuments.FirstOrDefault((obj) => (obj.Alias == doc.Alias) && (!obj.IsDataRepresentationDownsampled));
         if (historyDocument != null)
           SavedDocuments.Remove(historyDocument);
         // The new document is always added, even when no earlier entry matched.

@@ -159,11 +159,11 @@ namespace HistoryEngine
                 return;
             if (activeDocuments == null)
                 return;
-            // The lookup runs before the lock is taken. Keeping it there lets a concurrent update
-            // leave two documents with the same name.
-            var docToRemove = activeDocuments.FirstOrDefault(X => X.Name.Equals(doc.Name));
             lock (activeDocuments)
             {
+                // The lookup runs under the lock, so a concurrent update can neither change the
+                // list while it is searched nor leave two documents with the same name.
+                var docToRemove = activeDocuments.FirstOrDefault(X => X.Name.Equals(doc.Name));
                 if (docToRemove != null)
                 {
                     activeDocuments.Remove(docToRemove);
