@@ -68,6 +68,53 @@ namespace Tests
 		}
 
 		/// <summary>
+		/// After the history files' flush timer is restarted (which stops the old one), values
+		/// received from the redundant partner (WriteDiscrepantItems, then the runtime's WriteFiles)
+		/// still leave the buffer and are written to the history file.
+		/// </summary>
+		[Fact]
+		public void ReceivedValuesAreStillFlushedAfterTheFlushTimerIsRestarted()
+		{
+			HistoryEngine.HistoryEngine engine = null;
+			try
+			{
+				NewProject();
+				CreateTags("Level");
+				Assert.True(HistoryUtil.Create("Plant", "", new List<string> { "Level" }));
+				Assert.True(HistoryUtil.AddSaveMode("Plant", (int)HistorySaveMode.OnTagChange, ""));
+				Assert.True(HistoryUtil.RemoveSaveMode("Plant", (int)HistorySaveMode.TimeFrequency));
+
+				LoadRuntime();
+				engine = new HistoryEngine.HistoryEngine();
+				engine.Run(EngType.Threaded);
+				engine.Manager.StartWriteFilesTimer();
+
+				DateTime start = DateTime.Now;
+				engine.Manager.WriteDiscrepantItems(new Dictionary<string, Kernel.History.HistoryItem[]>
+					{ ["Level"] = new[] { new Kernel.History.HistoryItem { TagName = "Level", Value = "5", Quality = 192, Timestamp = start.AddMilliseconds(100) } } });
+
+				// The received value reaches the buffer in the background; the runtime's flushes then
+				// empty it, and the file's save ends before it is read.
+				var watch = System.Diagnostics.Stopwatch.StartNew();
+				while (watch.ElapsedMilliseconds < 5000 && engine.Manager.GetUnsavedHistories("Level").Count == 0)
+					Thread.Sleep(50);
+				while (watch.ElapsedMilliseconds < 5000 && engine.Manager.GetUnsavedHistories("Level").Count > 0)
+				{
+					engine.Manager.WriteFiles(null);
+					Thread.Sleep(200);
+				}
+				Assert.Empty(engine.Manager.GetUnsavedHistories("Level"));
+				Thread.Sleep(500);
+				Assert.Equal(new[] { "5" }, ValleTor.getTagHistory("Level", start, DateTime.Now.AddSeconds(1), 0).Select(h => h.Value));
+			}
+			finally
+			{
+				engine?.Stop();
+				CloseRuntime();
+			}
+		}
+
+		/// <summary>
 		/// A text tag's history gives back the text as written: its commas and dots are not taken
 		/// for decimal separators.
 		/// </summary>

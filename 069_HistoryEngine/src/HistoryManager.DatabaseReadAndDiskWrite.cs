@@ -303,8 +303,17 @@ namespace HistoryEngine
 				saveTimer.Dispose();
 				saveTimer = null;
 			}
-			// This runs even when no timer existed and always receives PendingItemRecords.
-			CollectWriteableItems(this, new DoWorkEventArgs(PendingItemRecords));
+			// This runs even when no timer existed and always receives PendingItemRecords: the
+			// records are taken and emptied under the writers' lock, and the count the collection
+			// raises is lowered here, as no worker completes for it.
+			Dictionary<HistoryEditor.HistoryItem, Dictionary<string, List<HistoryEngItem>>> pending;
+			lock (PendingItemRecords)
+			{
+				pending = new Dictionary<HistoryEditor.HistoryItem, Dictionary<string, List<HistoryEngItem>>>(PendingItemRecords);
+				PendingItemRecords.Clear();
+			}
+			CollectWriteableItems(this, new DoWorkEventArgs(pending));
+			Interlocked.Decrement(ref pendingWorkers);
 		}
     }
 }

@@ -186,8 +186,17 @@ namespace HistoryEngine
                 flushTimer.Dispose();
                 flushTimer = null;
             }
-            // Runs on the calling thread with historyBuffer, whether or not a timer existed.
-            SaveHistoriesInBackground(this, new DoWorkEventArgs(historyBuffer));
+            // Runs on the calling thread with historyBuffer, whether or not a timer existed: the
+            // buffer is taken and emptied under the writers' lock, and the count the save raises is
+            // lowered here, as no worker completes for it.
+            Dictionary<HistoryItem, Dictionary<string, List<HistoryEngItem>>> pending;
+            lock (historyBuffer)
+            {
+                pending = new Dictionary<HistoryItem, Dictionary<string, List<HistoryEngItem>>>(historyBuffer);
+                historyBuffer.Clear();
+            }
+            SaveHistoriesInBackground(this, new DoWorkEventArgs(pending));
+            Interlocked.Decrement(ref activeWriteCount);
         }
 
         public void WriteFiles(object sender)
