@@ -196,10 +196,10 @@ namespace HistoryEngine
         // The lookup runs under the lock, so it skips downsampled entries and sees no change made
         // by another thread while it searches.
         HistoryDocument historyDocument = SavedDocuments.FirstOrDefault((obj) => (obj.Alias == doc.Alias) && (!obj.IsDataRepresentationDownsampled));
+        // The new document takes the old one's place, keeping its time in SavedTimestamps (the
+        // two lists go by the same index); a document with no entry is not added, as it has no time.
         if (historyDocument != null)
-          SavedDocuments.Remove(historyDocument);
-        // The new document is always added, even when no earlier entry matched.
-        SavedDocuments.Add(doc);
+          SavedDocuments[SavedDocuments.IndexOf(historyDocument)] = doc;
       }
       finally
       {

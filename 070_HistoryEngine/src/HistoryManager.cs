@@ -164,13 +164,13 @@ namespace HistoryEngine
                 // The lookup runs under the lock, so a concurrent update can neither change the
                 // list while it is searched nor leave two documents with the same name.
                 var docToRemove = activeDocuments.FirstOrDefault(X => X.Name.Equals(doc.Name));
+                // The new document takes the old one's place, keeping its due time in
+                // savedTimestamps (the two lists go by the same index); a document the timer does
+                // not save is not added, as it has no due time.
                 if (docToRemove != null)
                 {
-                    activeDocuments.Remove(docToRemove);
+                    activeDocuments[activeDocuments.IndexOf(docToRemove)] = doc;
                 }
-                // A document is added whether or not an older one was found, so at most one entry
-                // per name remains after each call.
-                activeDocuments.Add(doc);
             }
         }
 
