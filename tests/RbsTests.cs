@@ -211,5 +211,18 @@ namespace Tests
 			var fact = new Fact { Name = "Recipe", Type = "CSV", CsvRelativePath = false, CsvPath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv") };
 			Assert.Empty(fact.GetValues());
 		}
+
+		/// <summary>
+		/// A condition's assertion values group by position: a value after an empty one stays in
+		/// the group of its own position.
+		/// </summary>
+		[Fact]
+		public void AnAssertionValueAfterAnEmptyOneKeepsItsPosition()
+		{
+			var condition = new RuleExpression { AssertionVariables = new Dictionary<string, List<object>> { ["A"] = new List<object> { null, "a2" }, ["B"] = new List<object> { "b1", "b2" } } };
+			condition.ExecuteAssertionsExpressions(null);
+			var ids = condition.AssertionsResult.ToDictionary(p => p.Value, p => p.Guid);
+			Assert.Equal(ids["b2"], ids["a2"]);
+		}
 	}
 }

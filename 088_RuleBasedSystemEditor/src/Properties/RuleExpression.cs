@@ -304,6 +304,8 @@ namespace RuleBasedSystemEditor.Properties
                     }
                     else
                     {
+                        while (assertionUsedGuids.Count < cont)
+                            assertionUsedGuids.Add(Guid.NewGuid());
                         id = Guid.NewGuid();
                         assertionUsedGuids.Add(id);
                     }
