@@ -210,9 +210,9 @@ namespace DataTreeViewer
                         tagName = tagName.Split('/')[1];
                     }
 
-                    // A row's Tag text without '/' is never matched here, because the Contains
+                    // A row's tag name without '/' is never matched here, because the Contains
                     // check stops the Split before indexing [1].
-                    existingTagNode = tree.Rows.FirstOrDefault(x => x.Tag.ToString().Contains('/') && x.Tag.ToString().Split('/')[1] == tagName);
+                    existingTagNode = tree.Rows.FirstOrDefault(x => ((RowStruct)x.Tag).tagName.Contains('/') && ((RowStruct)x.Tag).tagName.Split('/')[1] == tagName);
 
                     if ((existingTagNode != null))
                     {

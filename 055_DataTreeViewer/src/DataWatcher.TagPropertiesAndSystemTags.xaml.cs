@@ -136,7 +136,7 @@ namespace DataTreeViewer
     /// </summary>
     private void ActivateShowHideSystemTags(object sender, RoutedEventArgs e)
     {
-      SetSystemTags();
+      ReloadTagTree(sender, e);
     }
 
     /// <summary>
@@ -189,7 +189,7 @@ namespace DataTreeViewer
       // Rows are cleared only after every subscription is released, since the events reference the
       // row data.
       tree.CleanRows();
-      // Always unchecks the box, so a click never leaves system tags shown.
+      // Always unchecks the box, as no system tags are left shown.
       cbShowHideSystemTags.IsChecked = false;
     }
 
