@@ -182,6 +182,9 @@ namespace OPCHDAClientEditor
             m_oTextBoxRemotePC.LostFocus += new RoutedEventHandler(m_oTextBoxRemotePC_LostFocus);
             this.ItemsToSave = new System.Collections.Generic.List<object>();
             this.AttributesToSave = new List<object>();
+            this.actionsByProperty = new Dictionary<OPCHDAItemProperties, TGAction>();
+            this.managersToSave = new Dictionary<string, TagManager>();
+            this.tagsToUpdateView = new Dictionary<ITypeString, string>();
             this.itemHosts = new System.Collections.Generic.Dictionary<OPCHDAClientEditor.Controls.OPCHDAItemWrapper, System.Windows.Forms.Integration.WindowsFormsHost>();
             this.itemTextBoxes = new System.Collections.Generic.Dictionary<OPCHDAClientEditor.Controls.OPCHDAItemWrapper, WPFHelpers.Controls.PhiTextBox>();
             PreviewMouseDown += new MouseButtonEventHandler(ActivateParentDock);
