@@ -56,6 +56,9 @@ namespace OPCHDAClientEditor
 
 			OPCHDAClientEditor.Controls.OPCHDAWrapper opcHDAWrapper = base.FindResource("opcHDAWrapper") as OPCHDAClientEditor.Controls.OPCHDAWrapper;
 
+			// Detached while the loaded values are set; registered again below.
+			opcHDAWrapper.UnregisterOnPropertyChanging(new System.ComponentModel.PropertyChangingEventHandler(OnPropertyChanging));
+
 			opcHDAWrapper.Server = ((OPCHDADocument)Document).contract.OPCHDASerialization.Server;
 
 			// An empty RemotePC leaves the wrapper's value untouched and shows "localhost" in the
