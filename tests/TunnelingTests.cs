@@ -60,5 +60,18 @@ namespace Tests
 			item.TagLeft = "@Source";
 			Assert.Contains("TagLeft", changes);
 		}
+
+		/// <summary>
+		/// A direction that the item's handler refuses is not kept: the item keeps its direction.
+		/// </summary>
+		[Fact]
+		public void ARefusedDirectionIsRolledBack()
+		{
+			var item = new TunItem { TagLeft = "@Source", TagRight = "@Target", Direction = TunDirection.FromTo };
+			item.RegisterOnCanConfigureDirection((sender, direction) => false);
+
+			item.Direction = TunDirection.ToFrom;
+			Assert.Equal(TunDirection.FromTo, item.Direction);
+		}
 	}
 }

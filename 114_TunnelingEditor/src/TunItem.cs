@@ -373,17 +373,19 @@ namespace TunnelingEditor
 					OnPropertyChanging("Direction");
 				}
 
+				oldDirection = this.originalDirection;
 				this.originalDirection = value;
 				OnPropertyChanged("Direction");
 
-				// A vetoed direction is not rolled back: the new value stays in place and is only
-				// flagged through Warning, with the text naming this item as ToString renders it.
+				// A vetoed direction is rolled back to the one held before: Warning names this item
+				// with the refused direction, as ToString renders it, and the restored one is
+				// announced.
 				if (OnCanConfigureDirection(value) == false)
                 {
-					oldDirection = this.originalDirection;
 					this.originalDirection = value;
 					Warning = string.Format(StringTable.TunView_ItemAlreadyConfigured, this.ToString());
                     originalDirection = oldDirection;
+					OnPropertyChanged("Direction");
 					return;
 				}
 

@@ -430,7 +430,8 @@ namespace TunnelingEditor
                     // The new direction is stored and announced before the CanConfigureDirection
                     // handlers are asked. Handlers therefore see the new value on this item, and
                     // bound views have already received one Direction change by the time the
-                    // answer comes back.
+                    // answer comes back. The direction held before is kept to restore on refusal.
+                    TunDirection direction = _Direction;
                     _Direction = value;
                     this.OnPropertyChanged("Direction");
 
@@ -442,17 +443,14 @@ namespace TunnelingEditor
                     }
                     else
                     {
-                        // When the change is refused, the previous value held in _Direction (which
-                        // at this point is already the new value) is saved. The new value is set
-                        // again so that ToString() puts the rejected direction into the warning
-                        // text, and then the saved value is restored. Because it was stored on
-                        // line 410, the rejected direction stays in place and no change
-                        // notification reverts it.
-                        TunDirection direction = _Direction;
+                        // When the change is refused, the new value is set so that ToString() puts
+                        // the rejected direction into the warning text, and then the direction held
+                        // before is restored and announced.
                         _Direction = value;
                         this.Warning = string.Format(StringTable.TunView_ItemAlreadyConfigured, this.ToString());
                         this.WarningVisibility = Visibility.Visible;
                         _Direction = direction;
+                        this.OnPropertyChanged("Direction");
                     }
 
                     return;

@@ -171,7 +171,7 @@ namespace TunnelingEditor
 
 		/// <summary>
 		/// Builds a copy of the item with the requested direction and refuses the direction when
-		/// any existing item equals that copy.
+		/// any other existing item equals that copy.
 		/// </summary>
 		private bool CanConfigureDirection(TunItem source, TunDirection direction)
 		{
@@ -182,7 +182,7 @@ namespace TunnelingEditor
 			localItem.TagRight = source.TagRight;
 			localItem.ItemRow = source.ItemRow;
 
-			bool exists = Settings.Items.ToList().Exists(p => localItem.Equals(p));
+			bool exists = Settings.Items.ToList().Exists(p => !ReferenceEquals(p, source) && localItem.Equals(p));
 
 			return !exists;
 		}
