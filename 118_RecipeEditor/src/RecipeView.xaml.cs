@@ -102,7 +102,7 @@ namespace RecipeEditor
             recipeDocument.ColorAnchors(true, rtbSmartEditor, (SmartItem)smartToSet, "");
             AddAnchorlessAnchor(idx, ref smartToSet);
             recipeDocument.ColorAnchors(false, rtbSmartEditor, (SmartItem)smartToSet, "");
-            OnUpdateRecipeDatagrid(idx);
+            OnUpdateRecipeDatagrid(Settings.SmartConfig.SmartItems.IndexOf(smartToSet as SmartItem));
         }
 
         private void AddAnchorlessAnchor(int anchorIndex, ref object smart)
