@@ -131,10 +131,6 @@ namespace RedundancyLORVOTIX.Avalonia
 						EnableRaisingEvents = true
 					};
 					process.Start();
-					// On Linux this blocks until the terminal session ends, and the shell is kept
-					// open by "exec bash", so the returned process has usually exited only after
-					// that shell closes.
-					process.WaitForExit();
 
 					return process;
 				}
